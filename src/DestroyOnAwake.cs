@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class DestroyOnAwake : MonoBehaviour 
+{
+	void Awake ()
+	{
+		Destroy (gameObject);
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Reason for pausing the game
+/// </summary>
+public enum EControllerPauseReason
+{
+    PauseButton,
+    TouchHelper,
+    WaitForPlayerStart,
+    WaitForSlopeInit,
+
+    Count,
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+public class GUIMajorMenu : MonoBehaviour
+{
+    public Animator m_GuiAnimator = null;
+
+    GUIMenu m_ActiveMenu = null;
+
+    public GUIMenu ActiveMenu
+    {
+        get
+        {
+            return m_ActiveMenu;
+        }
+        set
+        {
+            m_ActiveMenu = value;
+        }
+    }
+
+    void Awake()
+    {
+    }
+
+    public void Show()
+    {
+        // Already active: the Show trigger is not fired again.
+        if (gameObject.activeSelf == false)
+        {
+            gameObject.SetActive(true);
+
+            if (m_GuiAnimator != null)
+            {
+                m_GuiAnimator.SetTrigger("Show");
+            }
+
+        }
+    }
+
+    public void Hide()
+    {
+        // The guard also matters because a coroutine cannot start on an inactive object.
+        if (gameObject.activeSelf == true)
+        {
+            StartCoroutine("HideInternal");
+        }
+    }
+
+    /// <summary>
+    /// Hides the active submenu without a swap callback, then deactivates after a fixed 1 s. The
+    /// hide animation must fit in that time.
+    /// </summary>
+    public IEnumerator HideInternal()
+    {
+        if (m_GuiAnimator != null)
+        {
+            m_GuiAnimator.SetTrigger("Hide");
+        }
+        if (m_ActiveMenu != null)
+        {
+            m_ActiveMenu.Hide(null);
+        }
+        yield return new WaitForSeconds(1f);
+        gameObject.SetActive(false);
+    }
+}

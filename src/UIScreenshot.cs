@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.IO;
+using System.Collections;
+
+
+public class UIScreenshot : MonoBehaviour
+{
+    Image m_Image;
+    void Awake()
+    {
+        m_Image = GetComponent<Image>();
+        
+    }
+
+	// Use this for initialization
+	void Start ()
+    {
+        UpdateScreenshot();
+	}
+
+    void UpdateScreenshot()
+    {
+        StartCoroutine(Test());
+    }
+
+    IEnumerator Test()
+    {
+        WWW www;
+
+        string sScreenshotUrl = Path.Combine(Application.persistentDataPath, "GameScreenshot.png");
+		Debug.Log(sScreenshotUrl);
+        www = new WWW(@"file://" + sScreenshotUrl);
+
+         yield return www;
+
+         Texture2D texture = www.texture;
+
+         Sprite sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+
+         m_Image.sprite = sprite;
+    }
+}

@@ -1,0 +1,6 @@
+namespace kcp.fashframework
+{ 
+
+
+
+} 
