@@ -229,6 +229,7 @@ public class HillChunk : MonoBehaviour
     public void OnMoveToPool()
     {
         enabled = false;
+        StopAllCoroutines();
         m_RendererShadeAbove.enabled = false;
         m_RendererTopLayer.enabled = false;
         m_Renderer.enabled = false;
