@@ -36,7 +36,7 @@ public static class Commands
 {
     public const float FrameTime = 1f / 60f;
 
-    const string Help = "commands: wait SECONDS | press | release | click NAME | state | screen | quit";
+    const string Help = "commands: wait SECONDS | press [NAME] | release | click NAME | state | screen | quit";
 
     /// <summary>
     /// Starts the game from scene 0, as the player does (one frame runs, so the boot scene exists).
@@ -88,8 +88,21 @@ public static class Commands
                 }
                 break;
             case "press":
+                if (arg.Length == 0)
+                {
+                    Input.SetMouse(true, new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+                }
+                else if (LegacyElement(arg))
+                {
+                    Input.SetMouse(true, LegacyElement(arg).ScreenCenter);
+                }
+                else
+                {
+                    output.WriteLine("no legacy GUI element named " + arg);
+                }
+                break;
             case "release":
-                Input.SetMouse(words[0] == "press", new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f));
+                Input.SetMouse(false, Input.mousePosition);
                 break;
             case "click":
                 Click(arg, output);
@@ -114,7 +127,7 @@ public static class Commands
     }
 
     /// <summary>
-    /// Clicks the active button or toggle on the active object of that name.
+    /// Clicks the active button or toggle on the active object of that name, else touches its legacy GUI element.
     /// </summary>
     public static void Click(string name, TextWriter output)
     {
@@ -141,7 +154,32 @@ public static class Commands
                 return;
             }
         }
+        GUIElement element = LegacyElement(name);
+        if (element)
+        {
+            // Pressed and released a frame apart, so InputManager hit-tests both.
+            Input.SetMouse(true, element.ScreenCenter);
+            PlayerLoop.RunFrame(FrameTime);
+            Input.SetMouse(false, element.ScreenCenter);
+            PlayerLoop.RunFrame(FrameTime);
+            return;
+        }
         output.WriteLine("no button or toggle named " + name);
+    }
+
+    /// <summary>
+    /// The enabled legacy GUI element (GUITexture or GUIText) on the active object of that name.
+    /// </summary>
+    static GUIElement LegacyElement(string name)
+    {
+        foreach (GUIElement element in UnityEngine.Object.FindObjectsOfType<GUIElement>())
+        {
+            if (element.name == name && element.enabled)
+            {
+                return element;
+            }
+        }
+        return null;
     }
 
     /// <summary>
@@ -154,7 +192,7 @@ public static class Commands
         GameMode mode = GameModeManager.Singleton ? GameModeManager.Singleton.CurrentGameMode : null;
         line += " | mode " + (mode ? mode.GetModeName() + " " + mode.eGameModeState : "-");
         GMTimeRun timeRun = mode as GMTimeRun;
-        line += " | time " + (timeRun ? timeRun.GameTimeLeft.ToString("0.0", CultureInfo.InvariantCulture) : "-");
+        line += " | time " + (timeRun ? Mathf.Max(0f, timeRun.GameTimeLeft).ToString("0.0", CultureInfo.InvariantCulture) : "-");
         line += " | score " + (ScoreManager.Singleton ? ScoreManager.Singleton.Score().ToString() : "-");
         line += " | best " + (App.Singleton ? App.Singleton.Data.Score.BestScore.ToString() : "-");
         ShuttlePlayerController player = ShuttlePlayerController.Instance();
@@ -174,7 +212,7 @@ public static class Commands
     }
 
     /// <summary>
-    /// What the screen shows: every active text and button or toggle, top object first, then the
+    /// What the screen shows: every active text, button or toggle and legacy GUI texture, top object first, then the
     /// legacy GUI labels and the fade colour when it covers the screen.
     /// </summary>
     public static List<string> ScreenLines()
@@ -223,6 +261,11 @@ public static class Commands
         foreach (GUIText text in go.GetComponents<GUIText>())
         {
             AddText(lines, name, text.enabled ? text.text : null);
+        }
+        GUITexture texture = go.GetComponent<GUITexture>();
+        if (texture && texture.enabled)
+        {
+            lines.Add("legacy " + name + (texture.texture ? " (" + texture.texture.name + ")" : string.Empty));
         }
         Button button = go.GetComponent<Button>();
         if (button && button.enabled)

@@ -47,6 +47,7 @@ public static class Scenes
         root.AddComponent<BlurBehind>();
         root.AddComponent<BlurBehindViewport>();
         root.AddComponent<GUILayer>();
+        root.AddComponent<InputManager>();
         KeepPrefabsUnder(root);
 
         // Awake order matters: the goals read the save (App) and the sprites (GameUtils).
@@ -118,26 +119,69 @@ public static class Scenes
         Set(menu, "m_TextScore", Label(main, "BestScore"));
         Localized(main, "Goals", "Misc/Level", menu, "OnLocalizationChangedForGoals");
         AddButton(main, "PlayBtn", mode.PlayTimeRun);
-        UI_StartTuto startTuto = AddButton(main, "TutorialBtn").gameObject.AddComponent<UI_StartTuto>();
-        startTuto.GetComponent<Button>().onClick.AddListener(startTuto.StartTuto);
+        AddHandler<UI_StartTuto>(AddButton(main, "TutorialBtn"), tuto => tuto.StartTuto);
         BuildZenUnlock(main);
         GameObject rank = Child(main, "RankText");
         rank.AddComponent<Text>();
         rank.AddComponent<RankFinder>();
         AddButton(main, "SignInBtn").gameObject.AddComponent<SocialSignInBtn>();
-        OnlineLeaderboardBtn leaderboard = AddButton(main, "LeaderboardBtn").gameObject.AddComponent<OnlineLeaderboardBtn>();
-        leaderboard.GetComponent<Button>().onClick.AddListener(leaderboard.OnPress);
+        AddHandler<OnlineLeaderboardBtn>(AddButton(main, "LeaderboardBtn"), leaderboard => leaderboard.OnPress);
 
         GameObject settings = Panel(ui, "MenuSettings", false, true, "Setting");
         BuildAudioButtons(settings);
-        GameObject reset = AddButton(settings, "ResetBtn").gameObject;
-        reset.AddComponent<TextMeshProUGUI>();
-        GUIResetBtn resetBtn = reset.AddComponent<GUIResetBtn>();
-        reset.GetComponent<Button>().onClick.AddListener(resetBtn.OnPress);
+        Button reset = AddButton(settings, "ResetBtn");
+        reset.gameObject.AddComponent<TextMeshProUGUI>();
+        AddHandler<GUIResetBtn>(reset, resetBtn => resetBtn.OnPress);
 
         GameObject settingsBtn = Panel(ui, "SettingsBtnPanel", false, true, "Main", "Setting");
         Set(menu, "m_BtnSetting", AddButton(settingsBtn, "SettingsBtn"));
+        BuildLegacyMenu();
         Wake();
+    }
+
+    /// <summary>
+    /// The legacy GUI overlay, sized for the screen's dpi when it wakes: a major menu with two
+    /// submenus swapped by their buttons (the main one shown at start), a title that grows while
+    /// touched and a button firing the title's animation.
+    /// </summary>
+    static void BuildLegacyMenu()
+    {
+        GameObject go = Root("LegacyMenu");
+        go.AddComponent<GUITextDpiAdjust>();
+        GUIMajorMenu major = go.AddComponent<GUIMajorMenu>();
+        major.m_GuiAnimator = go.AddComponent<Animator>();
+        GUIMenu main = LegacySubmenu(major, "LegacyMainMenu");
+        GUIMenu more = LegacySubmenu(major, "LegacyMoreMenu");
+        GUISwapMenu next = LegacyButton(main.gameObject, "LegacyNextBtn", 0.92f, 0.12f).AddComponent<GUISwapMenu>();
+        next.m_ShowMenus = more;
+        next.m_HideMenus = main;
+        GUISwapMenu back = LegacyButton(more.gameObject, "LegacyBackBtn", 0.08f, 0.12f).AddComponent<GUISwapMenu>();
+        back.m_ShowMenus = main;
+        back.m_HideMenus = more;
+        back.m_bShowOnStart = true;
+
+        GameObject title = Child(main.gameObject, "LegacyTitle").At(0.05f, 0.95f);
+        GUIText text = title.AddComponent<GUIText>();
+        text.text = "Menu";
+        text.fontSize = 20;
+        title.AddComponent<GUIAnimatedText>();
+        GUIBtnTriggerAnimator pop = LegacyButton(main.gameObject, "LegacyPopBtn", 0.92f, 0.88f).AddComponent<GUIBtnTriggerAnimator>();
+        pop.m_Animator = title.AddComponent<Animator>();
+        pop.m_Trigger = "Pop";
+    }
+
+    /// <summary>
+    /// A submenu whose Show and Hide clips end in OnShown and OnHidden.
+    /// </summary>
+    static GUIMenu LegacySubmenu(GUIMajorMenu major, string name)
+    {
+        GameObject go = Child(major.gameObject, name);
+        Animator animator = go.AddComponent<Animator>();
+        animator.AddTriggerEvent("Show", 0.5f, "OnShown");
+        animator.AddTriggerEvent("Hide", 0.5f, "OnHidden");
+        GUIMenu menu = go.AddComponent<GUIMenu>();
+        menu.m_MajorMenu = major;
+        return menu;
     }
 
     /// <summary>
@@ -167,18 +211,15 @@ public static class Scenes
 
     static void BuildAudioButtons(GameObject parent)
     {
-        GUIMusic music = AddButton(parent, "MusicBtn").gameObject.AddComponent<GUIMusic>();
+        GUIMusic music = AddHandler<GUIMusic>(AddButton(parent, "MusicBtn"), toggle => toggle.OnPress);
         music.m_SpriteAudioOn = Blank("Music_On");
         music.m_SpriteAudioOff = Blank("Music_Off");
-        music.GetComponent<Button>().onClick.AddListener(music.OnPress);
-        GUIAmbientSound ambient = AddButton(parent, "AmbienceBtn").gameObject.AddComponent<GUIAmbientSound>();
+        GUIAmbientSound ambient = AddHandler<GUIAmbientSound>(AddButton(parent, "AmbienceBtn"), toggle => toggle.OnPress);
         ambient.m_SpriteAudioOn = Blank("Ambience_On");
         ambient.m_SpriteAudioOff = Blank("Ambience_Off");
-        ambient.GetComponent<Button>().onClick.AddListener(ambient.OnPress);
-        GUIAudioEffect effect = AddButton(parent, "EffectsBtn").gameObject.AddComponent<GUIAudioEffect>();
+        GUIAudioEffect effect = AddHandler<GUIAudioEffect>(AddButton(parent, "EffectsBtn"), toggle => toggle.OnPress);
         effect.m_SpriteAudioOn = Blank("Effects_On");
         effect.m_SpriteAudioOff = Blank("Effects_Off");
-        effect.GetComponent<Button>().onClick.AddListener(effect.OnPress);
     }
 
     // ---------------------------------------------------------------- 2: timed run
@@ -205,21 +246,21 @@ public static class Scenes
         Set(game, "m_BtnLevelUpNext", AddButton(levelUp2, "NextBtn"));
 
         GameObject score = Panel(ui, "ScorePanel", false, true, "Score");
-        score.AddComponent<SetColorFromGameplay>();
-        Set(score.GetComponent<SetColorFromGameplay>(), "m_Image", score.GetComponent<Image>());
+        Set(score.AddComponent<SetColorFromGameplay>(), "m_Image", score.GetComponent<Image>());
         GameObject scoreText = Child(score, "Score");
         Set(game, "m_ScorePanel", RectOf(scoreText));
         Set(game, "m_TextGameOverScore", Label(scoreText, "ScoreText"));
         AddImage(Child(score, "Screenshot")).gameObject.AddComponent<UIScreenshot>();
-        GameObject message = Child(score, "ScoreMessage");
-        Set(game, "m_ScoreMessagePanel", RectOf(message));
-        GameObject zen = Panel(message, "ZenUnlock", false, true, "Score");
-        GameObject purchase = BuildZenPurchase(zen, "ZenPurchase");
-        Set(zen.GetComponent<UITransition>(), "m_GOToConsidereForConditional", new List<GameObject> { purchase });
-        Set(game, "m_PanelZenModeUnlock", zen);
         BuildEndButtons(score);
         AddButton(score, "TwitterBtn").gameObject.AddComponent<Twitter>();
         AddButton(score, "RateBtn").gameObject.AddComponent<UIRate>();
+
+        // The Zen offer beside the score, shown only while Zen can be bought.
+        GameObject message = Panel(ui, "ScoreMessage", false, true, "Score");
+        GameObject purchase = BuildZenPurchase(message, "ZenPurchase");
+        Set(message.GetComponent<UITransition>(), "m_GOToConsidereForConditional", new List<GameObject> { purchase });
+        Set(game, "m_ScoreMessagePanel", RectOf(message));
+        Set(game, "m_PanelZenModeUnlock", message);
 
         // The offer of more time for an ad (WatchAd turns its first child off when it wakes).
         WatchAd watchAd = Child(ui, "WatchAd").AddComponent<WatchAd>();
@@ -288,9 +329,8 @@ public static class Scenes
     {
         GameObject hud = Panel(ui, "HUD", false, true, "Playing");
         Set(manager, "m_BtnPause", AddButton(hud, "PauseBtn"));
-        Button help = AddButton(hud, "HelpBtn");
-        help.gameObject.AddComponent<TutoHelpBtn>();
-        Set(manager, "m_BtnHelp", help);
+        Set(manager, "m_BtnHelp", AddButton(hud, "HelpBtn"));
+        LegacyButton(hud, "LegacyHelpBtn", 0.06f, 0.88f).AddComponent<TutoHelpBtn>().m_TutoPrefab = BuildTutoOverlay();
 
         GameObject pause = Panel(ui, "PausePanel", false, true, "Paused");
         pause.AddComponent<UIBlur>();
@@ -326,12 +366,33 @@ public static class Scenes
         BuildEndButtons(pause);
     }
 
+    /// <summary>
+    /// The help shown while the legacy help button is held: a backdrop and a page fading in over the screen.
+    /// </summary>
+    static GameObject BuildTutoOverlay()
+    {
+        GameObject go = Prefab("Tuto");
+        Tuto tuto = go.AddComponent<Tuto>();
+        tuto.m_TuToPageBack = TutoPageOf(go, "HelpPageBack");
+        tuto.m_TuToPage = TutoPageOf(go, "HelpPage");
+        tuto.m_TexturePagesBack = new Texture2D(4, 4) { name = "HelpBack" };
+        tuto.m_TexturePages = new Texture[] { new Texture2D(4, 4) { name = "HelpPage1" } };
+        return go;
+    }
+
+    static TutoPage TutoPageOf(GameObject parent, string name)
+    {
+        GameObject go = Child(parent, name).At(0.5f, 0.5f);
+        GUITexture texture = go.AddComponent<GUITexture>();
+        TutoPage page = go.AddComponent<TutoPage>();
+        page.m_GUITutoTexture = texture;
+        return page;
+    }
+
     static void BuildEndButtons(GameObject parent)
     {
-        GUIPauseRestartBtn restart = AddButton(parent, "RestartBtn").gameObject.AddComponent<GUIPauseRestartBtn>();
-        restart.GetComponent<Button>().onClick.AddListener(restart.OnPress);
-        GUIPauseMenuBtn menu = AddButton(parent, "MenuBtn").gameObject.AddComponent<GUIPauseMenuBtn>();
-        menu.GetComponent<Button>().onClick.AddListener(menu.OnPress);
+        AddHandler<GUIPauseRestartBtn>(AddButton(parent, "RestartBtn"), restart => restart.OnPress);
+        AddHandler<GUIPauseMenuBtn>(AddButton(parent, "MenuBtn"), menu => menu.OnPress);
     }
 
     /// <summary>
@@ -382,7 +443,7 @@ public static class Scenes
         Slope main = BuildSlope<TGenerator>(Root("Slope"), hillChunk, "Main", new Color(0.2f, 0.2f, 0.3f), false);
         main.m_ChangeLevelTriggerPrefab = Prefab("ChangeLevelTrigger");
         main.m_ChangeLevelTriggerPrefab.AddComponent<TriggerChangeBackground>();
-        AddCollider<BoxCollider2D>(main.m_ChangeLevelTriggerPrefab, 2f, 2000f);
+        AddTrigger(main.m_ChangeLevelTriggerPrefab, 2f, 2000f);
         main.m_ChangeBoundsTriggerPrefab = Prefab("ChangeBoundsTrigger");
         GameObject physics = Child(main.gameObject, "Physics");
         SlopePhysics slopePhysics = physics.AddComponent<SlopePhysics>();
@@ -401,7 +462,7 @@ public static class Scenes
 
         GameObject deadZone = Root("DeadZone").At(0f, -200f);
         deadZone.AddComponent<DeadZone>();
-        AddCollider<BoxCollider2D>(deadZone, 1e7f, 20f);
+        AddTrigger(deadZone, 1e7f, 20f);
         return mode;
     }
 
@@ -483,7 +544,7 @@ public static class Scenes
         GameObject go = Prefab("Star");
         Spawner_Coin coin = go.AddComponent<Spawner_Coin>();
         coin.m_Renderer = AddSprite(go, Blank("Star"));
-        coin.m_Collider = AddCollider<BoxCollider2D>(go, 1f, 1f);
+        coin.m_Collider = AddTrigger(go, 1f, 1f);
         coin.m_AudioSourceOnPickedUp = AddAudio(go, Sound("Star", 0.5f));
         coin.m_ParticleSystemOnPickedUp = AddParticles(Child(go, "PickedUp"), 0.5f);
         return go;
@@ -494,7 +555,7 @@ public static class Scenes
         GameObject go = Prefab("Boost");
         Spawner_Accelerator boost = go.AddComponent<Spawner_Accelerator>();
         boost.m_SpriteRenderer = AddSprite(go, Blank("Boost", 1.5f));
-        boost.m_Collider = AddCollider<BoxCollider2D>(go, 1.5f, 1.5f);
+        boost.m_Collider = AddTrigger(go, 1.5f, 1.5f);
         boost.m_AudioSourceOnPickedUp = AddAudio(go, Sound("Boost", 1f));
         boost.m_ParticleSystemOnPickedUp = AddParticles(Child(go, "PickedUp"), 1f);
         return go;
@@ -608,7 +669,7 @@ public static class Scenes
         GameObject go = Prefab("Player");
         go.tag = "Player";
         ShuttlePlayerController controller = go.AddComponent<ShuttlePlayerController>();
-        AddCollider<BoxCollider2D>(go, 2f, 1.5f);
+        AddTrigger(go, 2f, 1.5f);
         Set(go.AddComponent<SetRenderOrder>(), "m_SortingLayerName", "Ship");
 
         GameObject pawn = Child(go, "Pawn");

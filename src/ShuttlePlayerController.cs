@@ -12,9 +12,9 @@ public class ShuttlePlayerController : ShuttleController
 	public int m_NbUpForFever = 3;				// Ups in a row that start the fever
 	public float m_FeverDuration = 6f;			// fever ends this long after the last Up
 	public float m_FeverScoreMultiplier = 10f;
-	public float m_PointsUp = 5f;
-	public float m_PointsCloud = 10f;
-	public float m_PointsSpace = 20f;
+	public float m_PointsUp = 20f;
+	public float m_PointsCloud = 30f;
+	public float m_PointsSpace = 60f;
 
 	public float m_CameraOffsetX = 0.4f;		// part of the half screen the wolf stays left of the centre
 	public float m_CameraMarginDown = 6f;		// below the base of the hills
@@ -91,7 +91,6 @@ public class ShuttlePlayerController : ShuttleController
 	public void OnMainSlopeReady(Slope slope)
 	{
 		Pawn.Slope = slope;
-		UpdateCamera(true);
 		Unpause(EControllerPauseReason.WaitForSlopeInit);
 	}
 
@@ -104,8 +103,6 @@ public class ShuttlePlayerController : ShuttleController
 		m_NbCloud = 0;
 		m_NbCloudInFever = 0;
 		m_NbFever = 0;
-		m_bFever = false;
-		m_bFeverThroughLevel = false;
 		Pawn.NbCoinPicked = 0;
 		Pawn.NbBoostPicked = 0;
 	}
@@ -165,15 +162,12 @@ public class ShuttlePlayerController : ShuttleController
 		}
 	}
 
-	void LateUpdate()
-	{
-		UpdateCamera(false);
-	}
-
 	/// <summary>
-	/// Keeps the wolf a little left of the centre, and zooms out so the hills under it stay in view.
+	/// Keeps the wolf a little left of the centre, and zooms out so the hills under it stay in view. The
+	/// camera moves with the wolf and eases towards that place: at the start it pans from where the mode
+	/// reset it to the wolf.
 	/// </summary>
-	void UpdateCamera(bool bImmediate)
+	void LateUpdate()
 	{
 		Transform cameraTransform = GameCamera.Singleton.transform;
 		Camera camera = Camera.main;
@@ -182,19 +176,14 @@ public class ShuttlePlayerController : ShuttleController
 		float bottom = Mathf.Min(ground, Pawn.BaseHeight) - m_CameraMarginDown;
 		float top = Mathf.Max(pos.y, ground) + m_CameraMarginUp;
 		float size = Mathf.Clamp((top - bottom) * 0.5f, m_CameraSizeMin, m_CameraSizeMax);
-		Vector3 cameraPos = cameraTransform.position;
-		float cameraY = bottom + size;
-		if (!bImmediate)
-		{
-			float t = Mathf.Min(1f, m_CameraSmooth * Time.deltaTime);
-			size = Mathf.Lerp(camera.orthographicSize, size, t);
-			cameraY = Mathf.Lerp(cameraPos.y, cameraY, t);
-		}
+		float t = Mathf.Min(1f, m_CameraSmooth * Time.deltaTime);
+		size = Mathf.Lerp(camera.orthographicSize, size, t);
 		camera.orthographicSize = size;
 
 		float aspect = (GameCamera.Singleton.BoundScreenMaxX - GameCamera.Singleton.BoundScreenMinX) / (GameCamera.Singleton.BoundScreenMaxY - GameCamera.Singleton.BoundScreenMinY);
-		cameraPos.x = pos.x + m_CameraOffsetX * size * aspect;
-		cameraPos.y = cameraY;
+		Vector3 cameraPos = cameraTransform.position;
+		cameraPos.x = Mathf.Lerp(cameraPos.x + Pawn.DeltaPosition.x, pos.x + m_CameraOffsetX * size * aspect, t);
+		cameraPos.y = Mathf.Lerp(cameraPos.y + Pawn.DeltaPosition.y, bottom + size, t);
 		cameraTransform.position = cameraPos;
 	}
 

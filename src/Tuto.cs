@@ -19,6 +19,8 @@ public class Tuto : MonoBehaviour
 	{
         s_bTutoActive = true;
         ShuttlePlayerController.Instance().Pause(EControllerPauseReason.TouchHelper);
+        m_TuToPageBack.StartFadeIn(m_TexturePagesBack);
+        m_TuToPage.StartFadeIn(m_TexturePages[0]);
     }
 
     void Update () 

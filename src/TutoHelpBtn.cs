@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class TutoHelpBtn : MonoBehaviour
 {
+	public GameObject m_TutoPrefab = null;
+
 	// Use this for initialization
 	void Start ()
 	{
@@ -14,5 +16,10 @@ public class TutoHelpBtn : MonoBehaviour
 	{
 		if(App.Singleton.Data.Tuto.bShowHelpButton == false)
             Destroy(this.gameObject);
+	}
+
+	void OnCustomMouseEnter()
+	{
+		Instantiate(m_TutoPrefab);
 	}
 }

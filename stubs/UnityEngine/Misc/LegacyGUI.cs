@@ -12,6 +12,9 @@ namespace UnityEngine
     public abstract class GUIElement : Behaviour
     {
         internal abstract Rect ScreenRect();
+
+        // Host only (not Unity): the centre of that rect, where HitTest finds this element.
+        public Vector3 ScreenCenter { get { Rect r = ScreenRect(); return new Vector3(r.x + r.width * 0.5f, r.y + r.height * 0.5f, 0f); } }
     }
 
     public sealed class GUIText : GUIElement
