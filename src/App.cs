@@ -52,7 +52,7 @@ public class App : MonoBehaviour
 	public void Save()
 	{
 		m_Data.Game.TimePlayed += Time.realtimeSinceStartup - m_TimeStart;
-		m_TimeStart = 0;
+		m_TimeStart = Time.realtimeSinceStartup;
 		PlayerPrefs.SetString(kKeyAppData, JsonUtility.ToJson(m_Data));
 		PlayerPrefs.Save();
 	}

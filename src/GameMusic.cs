@@ -172,6 +172,7 @@ public class GameMusic : MonoBehaviour
         // The first source's volume at Awake is the ceiling for every fade, and both sources are
         // reset to it.
         m_InitialVolume = m_CurrentAudioSource.volume;
+        m_ForestGameObject.SetActive(bPlayAmbient);
     }
 
     public void Play(AudioClip clip)
