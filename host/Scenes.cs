@@ -445,6 +445,11 @@ public static class Scenes
         main.m_ChangeLevelTriggerPrefab.AddComponent<TriggerChangeBackground>();
         AddTrigger(main.m_ChangeLevelTriggerPrefab, 2f, 2000f);
         main.m_ChangeBoundsTriggerPrefab = Prefab("ChangeBoundsTrigger");
+        // A border marker: the wolf passing it plays its effect, then it goes (SpawnerPicked).
+        SpawnerPicked border = main.m_ChangeBoundsTriggerPrefab.AddComponent<SpawnerPicked>();
+        border.m_ParticleSystem = AddParticles(border.gameObject, 1f);
+        border.m_AudioSource = AddAudio(border.gameObject, Sound("Border", 1f));
+        AddTrigger(border.gameObject, 2f, 2000f);
         GameObject physics = Child(main.gameObject, "Physics");
         SlopePhysics slopePhysics = physics.AddComponent<SlopePhysics>();
         slopePhysics.m_SlopeOwner = main;

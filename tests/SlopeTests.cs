@@ -149,5 +149,13 @@ public class SlopeTests : GameFixture
             Assert.InRange(triggers[i].transform.position.x - triggers[i - 1].transform.position.x, 1400f, 1700f);
             Assert.NotEqual(triggers[i - 1].ChangeSlopeParams, triggers[i].ChangeSlopeParams);
         }
+
+        // The border marker plays its effect when the wolf passes it, then goes.
+        SpawnerPicked border = Object.FindObjectsOfType<SpawnerPicked>().OrderBy(b => b.transform.position.x).First();
+        Player.transform.position = border.transform.position;
+        Frames(2);
+        Assert.True(border.m_ParticleSystem.isPlaying);
+        Commands.Wait(1.5f);
+        Assert.False(border);
     }
 }
