@@ -127,13 +127,14 @@ public static class Scenes
         AddButton(main, "SignInBtn").gameObject.AddComponent<SocialSignInBtn>();
         AddHandler<OnlineLeaderboardBtn>(AddButton(main, "LeaderboardBtn"), leaderboard => leaderboard.OnPress);
 
-        GameObject settings = Panel(ui, "MenuSettings", false, true, "Setting");
+        GameObject settings = Panel<UISliderHorizontal>(ui, "MenuSettings", true, "Setting");
         BuildAudioButtons(settings);
         Button reset = AddButton(settings, "ResetBtn");
         reset.gameObject.AddComponent<TextMeshProUGUI>();
         AddHandler<GUIResetBtn>(reset, resetBtn => resetBtn.OnPress);
 
-        GameObject settingsBtn = Panel(ui, "SettingsBtnPanel", false, true, "Main", "Setting");
+        GameObject settingsBtn = Panel<UIHorizontalSlide>(ui, "SettingsBtnPanel", true, "Main", "Setting");
+        settingsBtn.SetActive(false);
         Set(menu, "m_BtnSetting", AddButton(settingsBtn, "SettingsBtn"));
         BuildLegacyMenu();
         Wake();
