@@ -89,6 +89,10 @@ public static class Scenes
         VolumeDevice volume = forest.AddComponent<VolumeDevice>();
         volume.deviceType = VolumeDevice.DeviceType.MasterVolume;
         volume.connectedDevices.Add(sampler);
+        // Its note source sits beside the sampler, so the sampler is awake before the first note.
+        NoteDevice notes = sampler.gameObject.AddComponent<NoteDevice>();
+        notes.volumeDevice = volume;
+        notes.connectedDevices.Add(sampler);
         music.m_ForestGameObject = forest;
     }
 
@@ -169,17 +173,22 @@ public static class Scenes
         GUIBtnTriggerAnimator pop = LegacyButton(main.gameObject, "LegacyPopBtn", 0.92f, 0.88f).AddComponent<GUIBtnTriggerAnimator>();
         pop.m_Animator = title.AddComponent<Animator>();
         pop.m_Trigger = "Pop";
+        // The submenu not shown at start is out of view until its Show clip brings it in.
+        foreach (GUIElement element in more.GetComponentsInChildren<GUIElement>(true))
+        {
+            element.enabled = false;
+        }
     }
 
     /// <summary>
-    /// A submenu whose Show and Hide clips end in OnShown and OnHidden.
+    /// A submenu whose Show and Hide clips move its legacy GUI elements into and out of view and end in OnShown and OnHidden.
     /// </summary>
     static GUIMenu LegacySubmenu(GUIMajorMenu major, string name)
     {
         GameObject go = Child(major.gameObject, name);
         Animator animator = go.AddComponent<Animator>();
-        animator.AddTriggerEvent("Show", 0.5f, "OnShown");
-        animator.AddTriggerEvent("Hide", 0.5f, "OnHidden");
+        animator.AddTriggerEvent("Show", 0.5f, "OnShown", true);
+        animator.AddTriggerEvent("Hide", 0.5f, "OnHidden", false);
         GUIMenu menu = go.AddComponent<GUIMenu>();
         menu.m_MajorMenu = major;
         return menu;

@@ -102,6 +102,7 @@ public class GMTimeRun : GMRun
 
         ShuttlePlayerController.Instance().GameOver();
         Game.Instance().bGamePaused = true;
+        ScreenCapture.CaptureScreenshot("GameScreenshot.png");
         m_GameUI.StartLevelUp();
     }
 

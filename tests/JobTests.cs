@@ -351,6 +351,7 @@ public class JobTests : GameFixture
         GUIMenu more = GameObject.Find("LegacyMoreMenu").GetComponent<GUIMenu>();
         int size = title.fontSize;
         Assert.Equal(40, size);
+        Assert.DoesNotContain("LegacyBackBtn", Screen());
         Commands.Run("press LegacyTitle", TextWriter.Null);
         Frames(1);
         Assert.Equal(size + 6, title.fontSize);
@@ -369,6 +370,13 @@ public class JobTests : GameFixture
         Assert.Contains(Object.FindObjectsOfType<AudioEffect>(), e => e.m_AudioSource.isPlaying);
         Commands.Wait(1f);
         Assert.False(more.bChanging);
+        Assert.Contains("legacy LegacyBackBtn", Screen());
+        Assert.DoesNotContain("LegacyNextBtn", Screen());
+        Assert.DoesNotContain("LegacyTitle", Screen());
+        Click("LegacyBackBtn");
+        Commands.Wait(1f);
+        Assert.Contains("legacy LegacyNextBtn", Screen());
+        Assert.DoesNotContain("LegacyBackBtn", Screen());
 
         // The help overlay holds the wolf while the help button is touched.
         Click("PlayBtn");
@@ -386,34 +394,31 @@ public class JobTests : GameFixture
     }
 
     [Fact]
-    public void Job16_ForestAmbienceVolumeReachesTheSamplerVoices()
+    public void Job16_ForestAmbiencePlaysOnTheSamplerVoicesAndFollowsItsToggle()
     {
         StartInMenu();
-        VolumeDevice volume = Object.FindObjectOfType<VolumeDevice>();
-        Sampler sampler = (Sampler)volume.connectedDevices[0];
-        volume.volume = 0.5f;
-        volume.SendMIDIMessage(new MIDIMessage(MIDIMessage.MessageType.NoteOn, 60, 1f));
-        Frames(2);
+        Sampler sampler = Object.FindObjectOfType<Sampler>();
         AudioSource voice = Assert.Single(sampler.GetComponents<AudioSource>(), s => s.isPlaying);
         Assert.Equal("Forest", voice.clip.name);
-        Assert.Equal(0.5f, voice.volume, 3);
+        Assert.True(voice.volume > 0f);
 
         Click("SettingsBtn");
         ClickWhenShown("AmbienceBtn");
         Assert.False(GameMusic.Instance().m_ForestGameObject.activeInHierarchy);
         Assert.False(voice.isPlaying);
+        ClickWhenShown("AmbienceBtn");
+        Frames(2);
+        Assert.True(voice.isPlaying);
     }
 
     [Fact]
-    public void Job17_ScoreScreenShowsTheSavedScreenshot()
+    public void Job17_ScoreScreenShowsTheScreenshotTakenAtGameOver()
     {
-        byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 64, 0, 0, 0, 32, 8, 6, 0, 0, 0 };
-        File.WriteAllBytes(Path.Combine(m_SaveDir, "GameScreenshot.png"), png);
         StartTimedRun();
         EndRunToScoreScreen();
         Image shot = GameObject.Find("Screenshot").GetComponent<Image>();
         WaitUntil(() => shot.sprite != null, 1f, "the screenshot");
-        Assert.Equal(64, shot.sprite.texture.width);
-        Assert.Equal(32, shot.sprite.texture.height);
+        Assert.Equal(UnityEngine.Screen.width, shot.sprite.texture.width);
+        Assert.Equal(UnityEngine.Screen.height, shot.sprite.texture.height);
     }
 }

@@ -11,19 +11,24 @@ namespace UnityEngine
             public string trigger;
             public float clipLength;
             public string message;
+            public bool setsGUIElements;    // the clip leaves the legacy GUI elements under the animator in or out of view
+            public bool guiElementsEnabled;
         }
 
         internal List<TriggerEvent> m_TriggerEvents = new List<TriggerEvent>();
         string m_PendingMessage;
+        TriggerEvent m_Pending;
         float m_PendingLeft;
 
         static readonly List<Animator> s_Pending = new List<Animator>();
 
         // Host only (not Unity): the clip a trigger starts lasts clipLength (scaled time) and ends with an
-        // animation event sending `message` to this object.
-        public void AddTriggerEvent(string trigger, float clipLength, string message)
+        // animation event sending `message` to this object; given guiElementsEnabled, the clip ends with the legacy GUI
+        // elements under the animator enabled (moved into view) or disabled (out of view).
+        public void AddTriggerEvent(string trigger, float clipLength, string message, bool? guiElementsEnabled = null)
         {
-            m_TriggerEvents.Add(new TriggerEvent { trigger = trigger, clipLength = clipLength, message = message });
+            m_TriggerEvents.Add(new TriggerEvent { trigger = trigger, clipLength = clipLength, message = message,
+                setsGUIElements = guiElementsEnabled.HasValue, guiElementsEnabled = guiElementsEnabled == true });
         }
 
         // A trigger with an event starts its clip, replacing the clip (and event) still running.
@@ -32,6 +37,7 @@ namespace UnityEngine
             TriggerEvent e = m_TriggerEvents.Find(t => t.trigger == name);
             if (e == null) return;
             m_PendingMessage = e.message;
+            m_Pending = e;
             m_PendingLeft = e.clipLength;
             if (!s_Pending.Exists(a => ReferenceEquals(a, this))) s_Pending.Add(this);
         }
@@ -47,6 +53,8 @@ namespace UnityEngine
                 if (a.m_PendingLeft > 0f) continue;
                 string message = a.m_PendingMessage;
                 a.m_PendingMessage = null;
+                if (a.m_Pending.setsGUIElements)
+                    foreach (GUIElement element in a.GetComponentsInChildren<GUIElement>(true)) element.enabled = a.m_Pending.guiElementsEnabled;
                 a.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
             }
             s_Pending.RemoveAll(a => a == null || a.m_PendingMessage == null);
