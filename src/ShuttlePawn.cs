@@ -7,12 +7,12 @@ using System.Collections.Generic;
 /// </summary>
 public class ShuttlePawn : MonoBehaviour
 {
-	public float m_Gravity = 20f;			// along the slope on the ground, down in the air
-	public float m_GravityPressed = 100f;	// while the touch is held
+	public float m_Gravity = 90f;			// along the slope on the ground, down in the air
+	public float m_GravityPressed = 900f;	// while the touch is held
 	public float m_TakeOffFactor = 6f;		// leaves the ground where the slope falls away this many times faster than gravity
 	public float m_Drag = 0.05f;			// part of the speed lost per second on the ground
-	public float m_SpeedMin = 5f;
-	public float m_SpeedStart = 12f;
+	public float m_SpeedMin = 15f;
+	public float m_SpeedStart = 15f;
 	public float m_OverSpeedDecel = 10f;	// above SpeedMax (after a boost), speed per second lost until back to it
 	public float m_SweepAngle = 45f;		// landing within this angle of the ground is clean
 	public float m_MinAirTime = 0.3f;		// shorter hops land with no Up and no crash

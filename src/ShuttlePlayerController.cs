@@ -8,7 +8,7 @@ public class ShuttlePlayerController : ShuttleController
 {
 	private static ShuttlePlayerController s_Instance = null;
 
-	public float m_SpeedMax = 50f;
+	public float m_SpeedMax = 120f;
 	public int m_NbUpForFever = 3;				// Ups in a row that start the fever
 	public float m_FeverDuration = 6f;			// fever ends this long after the last Up
 	public float m_FeverScoreMultiplier = 10f;

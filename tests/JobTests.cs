@@ -11,15 +11,15 @@ using Xunit;
 public class JobTests : GameFixture
 {
     // Plays well: holds on the way down, lets go on the way up.
-    static void PlayWellUntil(EGameModeState state, float maxSeconds)
+    static void PlayWellUntil(System.Func<bool> done, float maxSeconds)
     {
-        for (int i = Mathf.RoundToInt(maxSeconds * 60f); i > 0 && Mode.eGameModeState != state; i--)
+        for (int i = Mathf.RoundToInt(maxSeconds * 60f); i > 0 && !done(); i--)
         {
             Touch(Player.Pawn.bOnGround && Player.Pawn.SlopeDirection.y < 0f);
             PlayerLoop.RunFrame(Commands.FrameTime);
         }
         Touch(false);
-        Assert.Equal(state, Mode.eGameModeState);
+        Assert.True(done(), "played well for " + maxSeconds + " s");
     }
 
     [Fact]
@@ -107,7 +107,7 @@ public class JobTests : GameFixture
         Assert.Equal(60f, run.GameTimeLeft, 1);
         Assert.Contains("Can you reach territory 10?", Screen());
 
-        PlayWellUntil(EGameModeState.Over, 75f);
+        PlayWellUntil(() => Mode.eGameModeState == EGameModeState.Over, 75f);
         Assert.True(run.GameTimeLeft <= 0f);
         Assert.True(Player.Pawn.bOnGround);
         Assert.True(Player.Pawn.NbLevels >= 2, "a further territory, reached through the background change");
@@ -252,10 +252,8 @@ public class JobTests : GameFixture
     public void Job10_ScoreScreenSharesOnTwitterAndAsksForARatingFromTerritory4()
     {
         StartTimedRun();
-        for (int i = 0; i < 3; i++)
-        {
-            Player.OnLevelChange();
-        }
+        // Played well, the wolf reaches territory 4 within the 60 s.
+        PlayWellUntil(() => Player.Pawn.NbLevels == 4, 60f);
         EndRunToScoreScreen();
         string tweet = "[OpenURL] http://twitter.com/intent/tweet?text=I+reached+territory+4+with+" + ScoreManager.Singleton.LastScore() + "+points.+%23elvato&lang=en";
         Assert.Contains(tweet, Printed(() => Click("TwitterBtn")));
@@ -287,8 +285,10 @@ public class JobTests : GameFixture
         float parallax = 0.4f * (Player.GetTransform().position.x - wolfX);
         Assert.InRange(near.transform.position.x - nearX, parallax - 0.2f, parallax + 0.2f);
         Dust dust = Object.FindObjectOfType<Dust>();
-        // Parked past the right edge, as the camera was when it updated.
-        Assert.InRange(dust.transform.position.x - GameCamera.Singleton.BoundScreenMaxX, 0.5f, 1.5f);
+        // Parked one unit past the right edge, as the camera was when it updated (the frame before).
+        float maxX = GameCamera.Singleton.BoundScreenMaxX;
+        Frames(1);
+        Assert.Equal(maxX + 1f, dust.transform.position.x, 3);
         Assert.True(dust.GetComponent<ParticleSystem>().isPlaying);
     }
 
