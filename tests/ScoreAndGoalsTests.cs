@@ -92,6 +92,9 @@ public class ScoreAndGoalsTests : GameFixture
         Assert.False(active[2].bUnlocked);
 
         Click("PlayBtn");
+        WaitForMode<GMTimeRun>(EGameModeState.Waiting);
+        // Only the unlocks below count: the wolf picks up no star of its own.
+        Player.GetComponentInChildren<Collider2D>().enabled = false;
         WaitForMode<GMTimeRun>(EGameModeState.Running);
         for (int i = 0; i < 19; i++)
         {
