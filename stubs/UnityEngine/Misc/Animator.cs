@@ -16,8 +16,7 @@ namespace UnityEngine
         }
 
         internal List<TriggerEvent> m_TriggerEvents = new List<TriggerEvent>();
-        string m_PendingMessage;
-        TriggerEvent m_Pending;
+        TriggerEvent m_Pending;     // the clip playing, null when none
         float m_PendingLeft;
 
         static readonly List<Animator> s_Pending = new List<Animator>();
@@ -36,7 +35,6 @@ namespace UnityEngine
         {
             TriggerEvent e = m_TriggerEvents.Find(t => t.trigger == name);
             if (e == null) return;
-            m_PendingMessage = e.message;
             m_Pending = e;
             m_PendingLeft = e.clipLength;
             if (!s_Pending.Exists(a => ReferenceEquals(a, this))) s_Pending.Add(this);
@@ -47,17 +45,17 @@ namespace UnityEngine
         {
             foreach (Animator a in s_Pending.ToArray())
             {
-                if (a == null || a.m_PendingMessage == null) continue;
+                if (a == null || a.m_Pending == null) continue;
                 if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
                 a.m_PendingLeft -= Time.deltaTime;
                 if (a.m_PendingLeft > 0f) continue;
-                string message = a.m_PendingMessage;
-                a.m_PendingMessage = null;
-                if (a.m_Pending.setsGUIElements)
-                    foreach (GUIElement element in a.GetComponentsInChildren<GUIElement>(true)) element.enabled = a.m_Pending.guiElementsEnabled;
-                a.gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+                TriggerEvent e = a.m_Pending;
+                a.m_Pending = null;
+                if (e.setsGUIElements)
+                    foreach (GUIElement element in a.GetComponentsInChildren<GUIElement>(true)) element.enabled = e.guiElementsEnabled;
+                a.gameObject.SendMessage(e.message, SendMessageOptions.DontRequireReceiver);
             }
-            s_Pending.RemoveAll(a => a == null || a.m_PendingMessage == null);
+            s_Pending.RemoveAll(a => a == null || a.m_Pending == null);
         }
     }
 }
