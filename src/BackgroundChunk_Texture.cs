@@ -127,14 +127,17 @@ public class BackgroundChunk_Texture : IBackgroundChunk
 			m_Vertices[indexVertices].x = yMax;
 			m_Vertices[indexVertices++].y = 0;
 			
-			//Color
-			m_Colors[indexColor].r = 0;
-			m_Colors[indexColor].g = 0;
-			m_Colors[indexColor++].b = 0;
-			
-			m_Colors[indexColor].r = 1.0f;
-			m_Colors[indexColor].g = 1.0f;
-			m_Colors[indexColor++].b = 1.0f;
+			//Color, top then bottom, for each side of the quad
+			for (int side = 0; side < 2; side++)
+			{
+				m_Colors[indexColor].r = 0;
+				m_Colors[indexColor].g = 0;
+				m_Colors[indexColor++].b = 0;
+				
+				m_Colors[indexColor].r = 1.0f;
+				m_Colors[indexColor].g = 1.0f;
+				m_Colors[indexColor++].b = 1.0f;
+			}
 		}
 		
 		Mesh mesh = m_MeshFilter.sharedMesh;

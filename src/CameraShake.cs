@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Jitters the camera while time is left. StartShake is private, so only this class can start it.
+/// Jitters the camera while time is left. Started by the StartShake message (fever, crash).
 /// </summary>
 public class CameraShake : MonoBehaviour
 {
     float m_TimeLeft = 0f;
+    Vector3 m_Offset = Vector3.zero;
 
     private void StartShake(float time)
     {
@@ -28,12 +29,14 @@ public class CameraShake : MonoBehaviour
 
             float time = Time.time;
 
-            Vector3 pos = transform.position;
-            // Offsets add to the current position each frame and are never undone.
-            pos.x += Mathf.Sin(time * rumbleSpeed) * magnitudeRumble;
-            pos.y += Mathf.Sin(time * rollSpeed) * magnitudeRoll +
+            Vector3 pos = transform.position - m_Offset;
+            // Each frame's offset replaces the last one, and the shake's last frame puts the camera back.
+            m_Offset.x = Mathf.Sin(time * rumbleSpeed) * magnitudeRumble;
+            m_Offset.y = Mathf.Sin(time * rollSpeed) * magnitudeRoll +
                 Mathf.Cos(time * swaySpeed) * magnitudeSway;
-            transform.position = pos;
+            if (m_TimeLeft <= 0)
+                m_Offset = Vector3.zero;
+            transform.position = pos + m_Offset;
         }
     }
 }

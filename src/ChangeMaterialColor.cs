@@ -40,7 +40,7 @@ public class ChangeMaterialColor : MonoBehaviour
             float coef = Mathf.SmoothStep(0, 1, perc);
 
             coef = Mathf.Clamp01(coef);
-            if (coef == 0 || coef == 1)
+            if (coef == 1)
                 m_bAnimating = false;
 
             m_Material.color = Color.Lerp(m_StartColor, m_DestColor, coef);

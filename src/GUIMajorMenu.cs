@@ -7,6 +7,7 @@ public class GUIMajorMenu : MonoBehaviour
     public Animator m_GuiAnimator = null;
 
     GUIMenu m_ActiveMenu = null;
+    bool m_bHiding = false;
 
     public GUIMenu ActiveMenu
     {
@@ -26,6 +27,13 @@ public class GUIMajorMenu : MonoBehaviour
 
     public void Show()
     {
+        // A Show during the hide's wait ends that hide now (deactivating stops it), so the menu is
+        // shown again below.
+        if (m_bHiding == true)
+        {
+            m_bHiding = false;
+            gameObject.SetActive(false);
+        }
         // Already active: the Show trigger is not fired again.
         if (gameObject.activeSelf == false)
         {
@@ -44,6 +52,7 @@ public class GUIMajorMenu : MonoBehaviour
         // The guard also matters because a coroutine cannot start on an inactive object.
         if (gameObject.activeSelf == true)
         {
+            m_bHiding = true;
             StartCoroutine("HideInternal");
         }
     }
@@ -63,6 +72,7 @@ public class GUIMajorMenu : MonoBehaviour
             m_ActiveMenu.Hide(null);
         }
         yield return new WaitForSeconds(1f);
+        m_bHiding = false;
         gameObject.SetActive(false);
     }
 }

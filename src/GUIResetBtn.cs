@@ -29,7 +29,7 @@ public class GUIResetBtn : MonoBehaviour
 
     public void OnPress()
     {
-        if (enabled && m_LastTimeMouseUpAsButton + 0.25f > Time.time)
+        if (enabled && m_LastTimeMouseUpAsButton + 3 > Time.time)
         {
             App.Singleton.Reset();
             GameAchievementManager.Instance().LoadLevel(true);

@@ -143,7 +143,8 @@ public class Game : MonoBehaviour
         m_Instance = this;
         // -1 leaves the frame rate to the platform default.
         Application.targetFrameRate = -1;
-        // TimeLastOnScreenAI starts at 0, so the first wolf comes 15 to 25 s after start.
+        // TimeLastOnScreenAI starts now, so the first wolf comes 15 to 25 s after the scene loads.
+        m_TimeLastOnScreenAI = Time.time;
         m_TimeBeforeNewWolf = UnityEngine.Random.Range(15f, 25f);
     }
 

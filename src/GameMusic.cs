@@ -216,6 +216,8 @@ public class GameMusic : MonoBehaviour
             Stop();
             m_bMute = false;
         }
+        // A fade-out still running (resumed before it ended) must not take the next track with it.
+        m_bFadeOff = false;
 
         int index = 0;
         // Rerolls until the track differs from the last one. With a single clip the loop exits at

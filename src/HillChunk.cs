@@ -327,7 +327,7 @@ public class HillChunk : MonoBehaviour
         }
 
         yield return 0;
-        SlopeOwner.LastUVsX = m_UVs[m_UVs.Length - 1].x;
+        SlopeOwner.LastUVsX = m_UVs[m_UVs.Length - 1].x / s_InverseTextureSize;
         if (m_Keypoints[0].slopeParams.m_SharedMaterial)
         {
             Mesh currentMesh = m_MeshFilter.sharedMesh;

@@ -56,12 +56,16 @@ public class InputManager : MonoBehaviour
 
     void OnCustomMouseUp()
     {
-        // A release only clicks the element still under the pointer. Releasing over empty space
-        // sends nothing.
+        // A release only clicks the element still under the pointer. An element left before the
+        // release gets its exit.
         GUIElement element = m_GUILayer.HitTest(Input.mousePosition);
+        if (m_ElementOver != null && m_ElementOver != element)
+        {
+            m_ElementOver.gameObject.BroadcastMessage("OnCustomMouseExit", SendMessageOptions.DontRequireReceiver);
+        }
+        m_ElementOver = null;
         if (element != null)
         {
-            m_ElementOver = null;
             element.gameObject.BroadcastMessage("OnCustomMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
             element.gameObject.BroadcastMessage("OnCustomMouseExit", SendMessageOptions.DontRequireReceiver);
         }

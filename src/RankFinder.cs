@@ -23,8 +23,6 @@ public class RankFinder : MonoBehaviour
             s_Leaderboard.id = "YOUR_LEADERBOARD_ID";
             s_Leaderboard.timeScope = TimeScope.Today;
             s_Leaderboard.userScope = UserScope.Global;
-
-            LoadScores();
         }
 
         m_Text = GetComponent<Text>();

@@ -38,8 +38,8 @@ public class RotatingElement : MonoBehaviour {
 
 			fRotation = Mathf.Clamp01( fRotation );
 
-			// Reaching either end value stops the animation.
-			if ( fRotation == 0.0f || fRotation == 1.0f )
+			// The animation stops once its second is over.
+			if ( t >= 1.0f )
 			{
 				m_bAnimating = false;
 			}

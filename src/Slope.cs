@@ -208,6 +208,8 @@ public class Slope : IBackgroundLayer
             while (m_HillChunks.Count != 0)
                 MoveHillChunkBackToPool(m_HillChunks[0]);
             m_Keypoints.Clear();
+            m_IndexKeypoints = 1;
+            m_OffsetFromLastKeypoint = 0f;
             SlopeKeypoint firstKeypoint = new SlopeKeypoint(new Vector2(-m_Transform.position.x + GameCamera.Singleton.BoundScreenMinX, 0f), 0f, null);
             firstKeypoint.slopeParams = this.SlopeParams;
             m_KeypointGenerator.AddKeypoint(m_Keypoints, firstKeypoint);
@@ -508,7 +510,7 @@ public class Slope : IBackgroundLayer
         if (m_bPickRandomLevel || GameModeManager.Singleton.CurrentGameMode is GMInfiniteRun || m_Level > 10)
         {
             m_bPickRandomLevel = true;
-            m_Level = UnityEngine.Random.Range(2, 10);
+            m_Level = UnityEngine.Random.Range(2, 11);
         }
 
         m_KeypointGenerator.SetLevel(m_Level);

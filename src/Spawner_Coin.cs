@@ -47,8 +47,8 @@ public class Spawner_Coin : Spawner
         base.Update();
         if (bPickedUp)
         {
-            if (m_ParticleSystemOnPickedUp != null && !m_ParticleSystemOnPickedUp.isPlaying ||
-                m_AudioSourceOnPickedUp != null && !m_AudioSourceOnPickedUp.isPlaying)
+            if ((m_ParticleSystemOnPickedUp == null || !m_ParticleSystemOnPickedUp.isPlaying) &&
+                (m_AudioSourceOnPickedUp == null || !m_AudioSourceOnPickedUp.isPlaying))
             {
                 PoolObjectBankOwner.MoveToPool(this);
             }

@@ -32,7 +32,7 @@ public class TutoPage : MonoBehaviour {
 	    float elapsed = (Time.time - m_StartTime) / m_Duration;
 	    tempo.a = Mathf.SmoothStep(m_StartAlpha, m_DestAlpha, elapsed);
 
-	    if (elapsed >= m_Duration) {
+	    if (elapsed >= 1.0f) {
 	        tempo.a = m_DestAlpha;
 			if(m_TutoTexture != null)
 			{

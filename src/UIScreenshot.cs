@@ -39,5 +39,6 @@ public class UIScreenshot : MonoBehaviour
          Sprite sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
          m_Image.sprite = sprite;
+         www.Dispose();
     }
 }

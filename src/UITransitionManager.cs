@@ -7,6 +7,7 @@ public class UITransitionManager : MonoBehaviour
 {
 	UITransition[] m_Transitions;
 	List<UITransition> m_TransitionsThatNeedShowing = new List<UITransition>();
+	Coroutine m_HideTransitions, m_ShowTransitions;
 
 	protected virtual void Awake()
 	{
@@ -16,9 +17,12 @@ public class UITransitionManager : MonoBehaviour
 	public void UpdateTransition(string state, float durationShow, float delayBeforeShow, float durationHide, float delayBeforeHide)
 	{
         m_TransitionsThatNeedShowing.Clear();
+		// A new state replaces the last one's transitions still waiting for their delay.
+		StopCoroutine(m_HideTransitions);
+		StopCoroutine(m_ShowTransitions);
 
-		StartCoroutine(HideTransitions(state, durationHide, delayBeforeHide));
-		StartCoroutine(ShowTransitions(state, durationShow, delayBeforeShow));
+		m_HideTransitions = StartCoroutine(HideTransitions(state, durationHide, delayBeforeHide));
+		m_ShowTransitions = StartCoroutine(ShowTransitions(state, durationShow, delayBeforeShow));
 	}
 
 	IEnumerator ShowTransitions(string state, float duration, float delay)
@@ -31,9 +35,9 @@ public class UITransitionManager : MonoBehaviour
 			{ 
 				if (transition.bAllowAutoTransition && !transition.gameObject.activeSelf && transition.IsVisibleInState(state))
 				{
+					transition.Duration = duration;
 					if( transition.CanShow())
 					{ 
-						transition.Duration = duration;
 						transition.Show();
 					}
 					else

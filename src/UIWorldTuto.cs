@@ -74,7 +74,8 @@ public class UIWorldTuto : MonoBehaviour
 
 	void SetState(EState state)
 	{
-		if (m_State == state)
+		// Success is the last state: its hints run to the timed run once.
+		if (m_State == state || m_State == EState.Success)
 			return;
 
 		m_State = state;

@@ -48,20 +48,28 @@ public class JobTests : GameFixture
         Canvas hintCanvas = hint.GetComponentInParent<Canvas>();
         Assert.StartsWith("Welcome", hint.text);
         Dictionary<string, float> timeScaleByHint = new Dictionary<string, float>();
+        List<string> hints = new List<string>();
         for (int i = 0; i < 60 * 90 && Scenes.Current == 4; i++)
         {
-            // The player does what the hint says.
-            Touch(hintCanvas.enabled && (hint.text.StartsWith("Hold") || hint.text.StartsWith("Welcome")));
+            // The player does what the hint says, and holds on once past the finish.
+            Touch(hintCanvas.enabled && (hint.text.StartsWith("Hold") || hint.text.StartsWith("Welcome")) || hints.Contains("Well done!"));
             PlayerLoop.RunFrame(Commands.FrameTime);
             if (hintCanvas && hintCanvas.enabled)
             {
                 timeScaleByHint[hint.text] = Time.timeScale;
+                if (hints.Count == 0 || hints[hints.Count - 1] != hint.text)
+                {
+                    hints.Add(hint.text);
+                }
             }
         }
         Touch(false);
         Assert.Equal(0.2f, timeScaleByHint["Hold the screen on the way down to speed up"]);
         Assert.Equal(0.01f, timeScaleByHint["Release on the way up to fly!"]);
         Assert.Equal(1f, timeScaleByHint["You are ready to run with the pack!"]);
+        // Past the finish the closing hints follow each other once, whatever the wolf does.
+        string[] closing = { "WellDone", "GoodLanding", "Fever", "TimeOut", "Congrats" };
+        Assert.Equal(closing.Select(t => I2.Loc.LocalizationManager.GetTermTranslation("Tutorial/" + t)), hints.Skip(hints.IndexOf("Well done!")));
         Assert.False(SavedData().Tuto.bNeedTuto);
         WaitForMode<GMTimeRun>(EGameModeState.Waiting);
         Assert.Equal(1f, Time.timeScale);
@@ -87,6 +95,7 @@ public class JobTests : GameFixture
         Assert.Contains("text ResetBtn: Reset progress", Screen());
         Click("ResetBtn");
         Assert.Contains("text ResetBtn: Press again to reset", Screen());
+        Commands.Wait(1f);
         Click("ResetBtn");
         Assert.Contains("text ResetBtn: Progress reset", Screen());
         Assert.Equal(0, SavedData().Score.BestScore);
@@ -117,7 +126,8 @@ public class JobTests : GameFixture
         Assert.Equal(score, SavedData().Score.BestScore);
 
         WaitUntil(() => Shown("NextBtn"), 8f, "the level-up screen");
-        Assert.Contains("Level 1 / Score multiplier x10", Screen());
+        GameAchievementManager goals = GameAchievementManager.Instance();
+        Assert.Contains("Level " + goals.GetLevel() + " / Score multiplier x" + goals.GetScoreMultiplier(), Screen());
         Click("NextBtn");
         WaitUntil(() => Shown("RestartBtn"), 3f, "the score screen");
         Assert.Contains("text ScoreText: Territory " + Player.Pawn.NbLevels + " / [UI_Star] " + score + " points / New best score!", Screen());
@@ -126,8 +136,12 @@ public class JobTests : GameFixture
         WaitUntil(() => Mode is GMTimeRun && Mode != run && Mode.eGameModeState == EGameModeState.Running, 10f, "the new run");
         ClickWhenShown("PauseBtn");
         ClickWhenShown("MenuBtn");
-        WaitForMode<GMMenuRun>(EGameModeState.Running);
-        WaitUntil(() => Screen().Contains("text RankText: Today: top 100% of the pack with " + score + " points."), 2f, "the rank");
+        string log = Printed(() =>
+        {
+            WaitForMode<GMMenuRun>(EGameModeState.Running);
+            WaitUntil(() => Screen().Contains("text RankText: Today: top 100% of the pack with " + score + " points."), 2f, "the rank");
+        });
+        Assert.Single(log.Split('\n'), l => l.Contains("RankFinder: loading scores"));
         Assert.Contains("text BestScore: " + score, Screen());
     }
 
@@ -290,6 +304,9 @@ public class JobTests : GameFixture
         Frames(1);
         Assert.Equal(maxX + 1f, dust.transform.position.x, 3);
         Assert.True(dust.GetComponent<ParticleSystem>().isPlaying);
+        // The sky's quads are dark at their top corners and light at their bottom ones.
+        Mesh sky = Object.FindObjectOfType<BackgroundChunk_Texture>().GetComponent<MeshFilter>().sharedMesh;
+        Assert.All(Enumerable.Range(0, sky.vertices.Length), i => Assert.Equal(sky.vertices[i].y == 0f ? 1f : 0f, sky.colors[i].r));
     }
 
     [Fact]
@@ -383,6 +400,13 @@ public class JobTests : GameFixture
         WaitForMode<GMTimeRun>(EGameModeState.Running);
         Commands.Run("press LegacyHelpBtn", TextWriter.Null);
         Frames(2);
+        GUITexture page = Object.FindObjectOfType<Tuto>().m_TuToPage.m_GUITutoTexture;
+        float alpha = page.color.a;
+        Commands.Wait(0.3f);
+        Assert.True(page.color.a > alpha, "the page fades in over half a second");
+        alpha = page.color.a;
+        Commands.Wait(0.3f);
+        Assert.True(page.color.a > alpha, "the page fades in over half a second");
         Assert.True(Tuto.IsTutoActive());
         Assert.True(Player.Pawn.bImmobilized);
         Assert.Contains("legacy HelpPage (HelpPage1)", Commands.ScreenLines());

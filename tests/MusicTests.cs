@@ -56,6 +56,15 @@ public class MusicTests : GameFixture
         ClickWhenShown("ResumeBtn");
         Frames(2);
         Assert.NotNull(Playing(music));
+
+        // Resumed before the fade-out ends: the next track takes over at full volume.
+        playing = Playing(music);
+        Frames(90);
+        ClickWhenShown("PauseBtn");
+        ClickWhenShown("ResumeBtn");
+        Frames(120);
+        Assert.NotSame(playing, Playing(music));
+        Assert.Equal(0.8f, Playing(music).volume);
     }
 
     [Fact]
@@ -74,6 +83,19 @@ public class MusicTests : GameFixture
         Click("EffectsBtn");
         Assert.Contains(Object.FindObjectsOfType<SoundFx>(), fx => fx.enabled);
         Assert.True(App.Singleton.Data.Audio.bEffectOn);
+
+        // A star picked in silence still sparkles before it goes back to its pool.
+        Click("EffectsBtn");
+        Click("SettingsBtn");
+        ClickWhenShown("PlayBtn");
+        WaitForMode<GMTimeRun>(EGameModeState.Running);
+        Spawner_Coin star = Object.FindObjectsOfType<Spawner_Coin>().Where(c => c.enabled).OrderBy(c => c.transform.position.x).Last();
+        Player.transform.position = star.transform.position;
+        WaitUntil(() => star.bPickedUp, 1f, "the star picked");
+        Frames(2);
+        Assert.True(star.m_ParticleSystemOnPickedUp.isPlaying);
+        Assert.True(star.enabled);
+        WaitUntil(() => !star.enabled, 1f, "the star back in its pool");
     }
 
     [Fact]

@@ -68,6 +68,14 @@ public class SlopeTests : GameFixture
         slope.GetSlopeHeightDirectionBaseHeight(far, ref index, ref height, ref direction, ref baseHeight, ref percent);
         Assert.True(slope.Keypoints.Count > count);
         Assert.InRange(far, slope.Keypoints[index - 1].position.x, slope.Keypoints[index].position.x);
+
+        // The top layer's texture runs on across each seam between chunks.
+        List<HillChunk> chunks = slope.getHillChunks();
+        for (int i = 1; i < chunks.Count; i++)
+        {
+            Vector2[] before = chunks[i - 1].m_MeshFilterTopLayer.sharedMesh.uv, after = chunks[i].m_MeshFilterTopLayer.sharedMesh.uv;
+            Assert.Equal(before[before.Length - 1].x, after[0].x, 3);
+        }
     }
 
     static KG_Run Generator(int level, List<SlopeKeypoint> keypoints)
@@ -157,5 +165,10 @@ public class SlopeTests : GameFixture
         Assert.True(border.m_ParticleSystem.isPlaying);
         Commands.Wait(1.5f);
         Assert.False(border);
+
+        // Crossing into the next territory flips the background layers away, the first one included.
+        Player.transform.position = triggers[0].transform.position;
+        Commands.Wait(1.2f);
+        Assert.All(Object.FindObjectOfType<Background>().GetComponentsInChildren<RotatingElement>(), r => Assert.Equal(90f, r.transform.localRotation.eulerAngles.x, 1));
     }
 }

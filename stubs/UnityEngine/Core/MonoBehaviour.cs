@@ -37,6 +37,7 @@ namespace UnityEngine
         }
 
         public void StopAllCoroutines() { Coroutine.StopAll(this); }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -117,6 +118,12 @@ namespace UnityEngine
                 waiter.m_WaitingOn = null;
                 waiter.Step();
             }
+        }
+
+        internal void Stop()
+        {
+            m_Done = true;
+            s_Running.Remove(this);
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -34,6 +34,8 @@ namespace UnityEngine
 
         static int BigEndian(byte[] b, int at) { return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]; }
 
+        public void Dispose() { }
+
         public static string EscapeURL(string s) { return System.Net.WebUtility.UrlEncode(s); }
     }
 }
