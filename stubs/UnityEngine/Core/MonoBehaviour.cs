@@ -128,9 +128,8 @@ namespace UnityEngine
 
         internal static void StopAll(MonoBehaviour owner)
         {
-            foreach (Coroutine c in s_Running)
-                if (ReferenceEquals(c.m_Owner, owner)) c.m_Done = true;
-            s_Running.RemoveAll(c => c.m_Done);
+            foreach (Coroutine c in s_Running.ToArray())
+                if (ReferenceEquals(c.m_Owner, owner)) c.Stop();
         }
 
         // The coroutine phase of a frame: resumes those whose wait is over.
