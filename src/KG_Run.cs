@@ -123,58 +123,58 @@ public class KG_Run : KeypointGenerator {
 	}
 
 
-	public void GenerateHill_Simple(List<SlopeKeypoint> m_Keypoints) {
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y + GetRandomVariationUp(), KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y + GetRandomVariationDown(), 0.0f, 0.0f);
+	public void GenerateHill_Simple(List<SlopeKeypoint> keypoints) {
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y + GetRandomVariationUp(), KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y + GetRandomVariationDown(), 0.0f, 0.0f);
 	}
 
-	public void GenerateHill_Flat(List<SlopeKeypoint> m_Keypoints) {
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x * 0.7f, KeypointUnitDistMultiplied.y * 0.6f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 0.7f, KeypointUnitDistMultiplied.y * 0.6f + GetRandomVariationDown(), 0.0f, 0.0f);
+	public void GenerateHill_Flat(List<SlopeKeypoint> keypoints) {
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x * 0.7f, KeypointUnitDistMultiplied.y * 0.6f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 0.7f, KeypointUnitDistMultiplied.y * 0.6f + GetRandomVariationDown(), 0.0f, 0.0f);
 	}
 
-	public void GenerateHill_Long(List<SlopeKeypoint> m_Keypoints) {
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x * 1.5f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 1.5f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationDown(), 0.0f, 0.0f);
+	public void GenerateHill_Long(List<SlopeKeypoint> keypoints) {
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x * 1.5f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 1.5f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationDown(), 0.0f, 0.0f);
 	}
 
-	public void GenerateHill_LongAfter(List<SlopeKeypoint> m_Keypoints) {
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x * 0.75f, KeypointUnitDistMultiplied.y * 0.65f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 2f, KeypointUnitDistMultiplied.y * 0.65f + GetRandomVariationDown(), 0.0f, 0.0f);
+	public void GenerateHill_LongAfter(List<SlopeKeypoint> keypoints) {
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x * 0.75f, KeypointUnitDistMultiplied.y * 0.65f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 2f, KeypointUnitDistMultiplied.y * 0.65f + GetRandomVariationDown(), 0.0f, 0.0f);
 	}
 
-	public void GenerateHill_LongBefore(List<SlopeKeypoint> m_Keypoints) {
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x * 1.5f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 1f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationDown(), 0.0f, 0.0f);
+	public void GenerateHill_LongBefore(List<SlopeKeypoint> keypoints) {
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x * 1.5f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 1f, KeypointUnitDistMultiplied.y * 1.2f + GetRandomVariationDown(), 0.0f, 0.0f);
 	}
 
-	public void GenerateHill_Medium(List<SlopeKeypoint> m_Keypoints) {
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x * 0.75f, KeypointUnitDistMultiplied.y * 0.7f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 0.75f, KeypointUnitDistMultiplied.y * 0.7f + GetRandomVariationDown(), 0.0f, 0.0f);
+	public void GenerateHill_Medium(List<SlopeKeypoint> keypoints) {
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x * 0.75f, KeypointUnitDistMultiplied.y * 0.7f + GetRandomVariationUp(), KeypointUnitDistMultiplied.x * 0.75f, KeypointUnitDistMultiplied.y * 0.7f + GetRandomVariationDown(), 0.0f, 0.0f);
 	}
 
-	public void GenerateHill_SimpleUp(List<SlopeKeypoint> m_Keypoints) {
+	public void GenerateHill_SimpleUp(List<SlopeKeypoint> keypoints) {
 		float up = KeypointUnitDistMultiplied.y;
 		float down = KeypointUnitDistMultiplied.y * 0.5f;
 		float diff = (up - down) * 0.5f;
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x, up, KeypointUnitDistMultiplied.x, down, diff, diff);
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x, up, KeypointUnitDistMultiplied.x, down, diff, diff);
 	}
 
-	public void GenerateHill_SimpleDown(List<SlopeKeypoint> m_Keypoints) {
+	public void GenerateHill_SimpleDown(List<SlopeKeypoint> keypoints) {
 		float up = KeypointUnitDistMultiplied.y * 0.5f;
 		float down = KeypointUnitDistMultiplied.y;
 		float diff = -(down - up) * 0.5f;
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x, up, KeypointUnitDistMultiplied.x, down, diff, diff);
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x, up, KeypointUnitDistMultiplied.x, down, diff, diff);
 	}
 
-	public void GenerateHill_Cliff(List<SlopeKeypoint> m_Keypoints) {
-		SlopeKeypoint keypoint = m_Keypoints[m_Keypoints.Count - 1];
+	public void GenerateHill_Cliff(List<SlopeKeypoint> keypoints) {
+		SlopeKeypoint keypoint = keypoints[keypoints.Count - 1];
 
 		keypoint.groundHeight = 0f;
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y, KeypointUnitDistMultiplied.x, keypoint.position.y + KeypointUnitDistMultiplied.y, 0.0f, 0.0f);
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y, KeypointUnitDistMultiplied.x, keypoint.position.y + KeypointUnitDistMultiplied.y, 0.0f, 0.0f);
 		ResetRandomVariationsUp();
 		ResetRandomVariationsDown();
 	}
 
-	public void GenerateHill_CliffGood(List<SlopeKeypoint> m_Keypoints) {
-		SlopeKeypoint keypoint = m_Keypoints[m_Keypoints.Count - 1];
+	public void GenerateHill_CliffGood(List<SlopeKeypoint> keypoints) {
+		SlopeKeypoint keypoint = keypoints[keypoints.Count - 1];
 		
 		keypoint.groundHeight = 0f;
-		GenerateSlope(m_Keypoints, KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y, KeypointUnitDistMultiplied.x * 3f, keypoint.position.y + KeypointUnitDistMultiplied.y, 0.0f, 0.0f);
+		GenerateSlope(keypoints, KeypointUnitDistMultiplied.x, KeypointUnitDistMultiplied.y, KeypointUnitDistMultiplied.x * 3f, keypoint.position.y + KeypointUnitDistMultiplied.y, 0.0f, 0.0f);
 		ResetRandomVariationsUp();
 		ResetRandomVariationsDown();
 	}
