@@ -8,7 +8,7 @@ using UnityEngine.SocialPlatforms;
 /// </summary>
 public class RankFinder : MonoBehaviour
 {
-    ILeaderboard s_Leaderboard = null;
+    ILeaderboard m_Leaderboard = null;
     Text m_Text;
     [SerializeField]
     bool m_bLoadAtStartup = true;
@@ -17,12 +17,12 @@ public class RankFinder : MonoBehaviour
 
     void Start()
     {
-        if (s_Leaderboard == null)
+        if (m_Leaderboard == null)
         {
-            s_Leaderboard = Social.CreateLeaderboard();
-            s_Leaderboard.id = "YOUR_LEADERBOARD_ID";
-            s_Leaderboard.timeScope = TimeScope.Today;
-            s_Leaderboard.userScope = UserScope.Global;
+            m_Leaderboard = Social.CreateLeaderboard();
+            m_Leaderboard.id = "YOUR_LEADERBOARD_ID";
+            m_Leaderboard.timeScope = TimeScope.Today;
+            m_Leaderboard.userScope = UserScope.Global;
         }
 
         m_Text = GetComponent<Text>();
@@ -76,7 +76,7 @@ public class RankFinder : MonoBehaviour
         m_RankStr = "Finding your rank in the pack...";
 
         Debug.Log("[Social] RankFinder: loading scores");
-        s_Leaderboard.LoadScores(result =>
+        m_Leaderboard.LoadScores(result =>
         {
             if (result)
             {
@@ -84,8 +84,8 @@ public class RankFinder : MonoBehaviour
 
                 // With no players or no rank today there is nothing to divide by, so a greeting is
                 // shown instead.
-                if ((s_Leaderboard.maxRange == 0) || (s_Leaderboard.localUserScore == null)
-                    || (s_Leaderboard.localUserScore.rank <= 0))
+                if ((m_Leaderboard.maxRange == 0) || (m_Leaderboard.localUserScore == null)
+                    || (m_Leaderboard.localUserScore.rank <= 0))
                 {
                     m_RankStr = "Hello young cub, how far can you run today?";
                 }
@@ -93,8 +93,8 @@ public class RankFinder : MonoBehaviour
                 {
                     // Rank 250 of 1000 gives 25%. Rank 3 of 1000 rounds to 0 and is clamped up to
                     // 1.
-                    int percent = Mathf.Clamp(Mathf.RoundToInt(s_Leaderboard.localUserScore.rank / (float)s_Leaderboard.maxRange * 100.0f), 1, 100);
-                    m_RankStr = "Today: top " + percent + "% of the pack with " + s_Leaderboard.localUserScore.value + " points.";
+                    int percent = Mathf.Clamp(Mathf.RoundToInt(m_Leaderboard.localUserScore.rank / (float)m_Leaderboard.maxRange * 100.0f), 1, 100);
+                    m_RankStr = "Today: top " + percent + "% of the pack with " + m_Leaderboard.localUserScore.value + " points.";
                 }
             }
             else
