@@ -42,11 +42,11 @@ public class ShuttleAIController : ShuttleController
 
     void OnSetOrientation()
     {
-        float Angle = Mathf.Atan2(Pawn.SlopeDirection.y, Pawn.SlopeDirection.x) * Mathf.Rad2Deg;
+        float slopeAngle = Mathf.Atan2(Pawn.SlopeDirection.y, Pawn.SlopeDirection.x) * Mathf.Rad2Deg;
 
-        float Del = Pawn.GetTransform().localEulerAngles.z;
+        float currentAngle = Pawn.GetTransform().localEulerAngles.z;
 
         // Turns halfway toward the slope angle each frame. LerpAngle wraps across 360 degrees.
-        Pawn.GetTransform().rotation = Quaternion.Euler(new Vector3(0, 0, Mathf.LerpAngle(Del, Angle, 0.5f)));   
+        Pawn.GetTransform().rotation = Quaternion.Euler(new Vector3(0, 0, Mathf.LerpAngle(currentAngle, slopeAngle, 0.5f)));   
     }
 }
