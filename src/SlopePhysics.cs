@@ -11,7 +11,7 @@ public class SlopePhysics : MonoBehaviour
     public PolygonCollider2D[] m_PolygonColliders = null;     // 2 polygon to change each update, I don't know why...
     private int m_LastKeypointIndex = 0;                // Last keypoint set to polygon
     private float m_DistanceOnKeypointUsed = 0f;        // Offset to apply to next position in the slope
-    private int m_IndexEdgeCollider = 0;                // Which edge do we change ? there is 2
+    private int m_IndexPolygonCollider = 0;             // Which polygon do we change ? there is 2
     private float m_LastPosHandledX = 0f;               // last position handled
     private float m_DistanceKeypoints = 50f;            // Value to make deep the land
 
@@ -33,7 +33,7 @@ public class SlopePhysics : MonoBehaviour
         {
             if (shuttlePlayerController.GetTransform().position.x + 30f > m_LastPosHandledX) // 30 = shuttle width
             {
-                int indexKeypoint = 0;
+                int indexPoint = 0;
 
                 m_LastKeypointIndex = Mathf.Max(m_LastKeypointIndex, shuttlePlayerController.Pawn.KeypointIndexSlopeMin - 1);// little bit behind for the shuttle
 
@@ -67,8 +67,8 @@ public class SlopePhysics : MonoBehaviour
                     // we can apply cos function for Y position
                     float currentKeypointDistX = Mathf.Clamp01((position.x - lastKeypoint.position.x)/ firstKeypointDistX);
                     position.y = Y_moyen + ampliY * Mathf.Cos(Mathf.PI * currentKeypointDistX);
-                    m_ColliderPoints[indexKeypoint].x = position.x;
-                    m_ColliderPoints[indexKeypoint++].y = position.y;
+                    m_ColliderPoints[indexPoint].x = position.x;
+                    m_ColliderPoints[indexPoint++].y = position.y;
 
                     m_DistanceOnKeypointUsed = position.x - lastKeypoint.position.x;
                     m_LastPosHandledX = position.x;
@@ -87,9 +87,9 @@ public class SlopePhysics : MonoBehaviour
                 m_LastKeypointIndex--;
 
 
-                m_PolygonColliders[m_IndexEdgeCollider].points = m_ColliderPoints;
-                m_PolygonColliders[m_IndexEdgeCollider].enabled = true;
-                m_IndexEdgeCollider = (m_IndexEdgeCollider + 1) % 2;
+                m_PolygonColliders[m_IndexPolygonCollider].points = m_ColliderPoints;
+                m_PolygonColliders[m_IndexPolygonCollider].enabled = true;
+                m_IndexPolygonCollider = (m_IndexPolygonCollider + 1) % 2;
 
             }
         }
