@@ -70,7 +70,7 @@ public class MasterGame : MonoBehaviour
                 Debug.Log("Connected as server");
                 bool useNat = !Network.HavePublicAddress();
                 Network.InitializeServer(2, 25002, useNat);
-                MasterServer.RegisterHost("W0.1", SystemInfo.deviceUniqueIdentifier.ToString());
+                MasterServer.RegisterHost("W0.1", SystemInfo.deviceUniqueIdentifier);
             }
         }
     }

@@ -318,7 +318,7 @@ public class Slope : IBackgroundLayer
         }
         else
         {
-            GameObject goHill = GameObject.Instantiate(m_HillChunkPrefab, m_Transform.position, Quaternion.identity) as GameObject;
+            GameObject goHill = GameObject.Instantiate(m_HillChunkPrefab, m_Transform.position, Quaternion.identity);
             Transform transHill = goHill.transform;
             transHill.parent = m_Transform;
             transHill.position = Vector3.zero;
@@ -535,7 +535,7 @@ public class Slope : IBackgroundLayer
 
     private void SpawnTriggerChangeLevel(float x, SlopeParams param)
     {
-        GameObject go = GameObject.Instantiate(m_ChangeLevelTriggerPrefab, new Vector3(x, 0, 0), Quaternion.identity) as GameObject;
+        GameObject go = GameObject.Instantiate(m_ChangeLevelTriggerPrefab, new Vector3(x, 0, 0), Quaternion.identity);
         TriggerChangeBackground trigger = go.GetComponent<TriggerChangeBackground>();
         trigger.ChangeSlopeParams = param;
     }
