@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test per job (GAPS.md section 5), played through the started game.
+// One test per job the game offers, played through the started game.
 public class JobTests : GameFixture
 {
     // Plays well: holds on the way down, lets go on the way up.
