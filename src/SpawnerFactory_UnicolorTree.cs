@@ -40,51 +40,51 @@ public class SpawnerFactory_UnicolorTree : ISpawnerFactory
 
             ParticleSystem[] ps = spawner.GetComponentsInChildren<ParticleSystem>();
 
-            SlopeParams params1 = spawnArg.slope.Keypoints[spawnArg.indexKeypoint].slopeParams;
-			if( params1.m_ProceduralGenerationType == EProceduralGenerationType.Monochrome )
+            SlopeParams slopeParams = spawnArg.slope.Keypoints[spawnArg.indexKeypoint].slopeParams;
+			if( slopeParams.m_ProceduralGenerationType == EProceduralGenerationType.Monochrome )
 			{
-				HSBColor col = new HSBColor(params1.m_PrimaryColor);
+				HSBColor col = new HSBColor(slopeParams.m_PrimaryColor);
 				col.s = Background.Instance().m_MonochromeProceduralParams.m_TreeFront_S;
 				col.b = Background.Instance().m_MonochromeProceduralParams.m_TreeFront_B;
 				col.a = Background.Instance().m_MonochromeProceduralParams.m_TreeFront_A;
 				ParticleSystem.MainModule main0 = ps[0].main;
-				main0.startColor = (ParticleSystem.MinMaxGradient)col.ToColor();
+				main0.startColor = col.ToColor();
 
 				col.s = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_S;
 				col.b = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_B;
 				col.a = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_A;
 				ParticleSystem.MainModule main1 = ps[1].main;
-				main1.startColor = (ParticleSystem.MinMaxGradient)col.ToColor();
+				main1.startColor = col.ToColor();
 			}
-			else if( params1.m_ProceduralGenerationType == EProceduralGenerationType.Bicolore )
+			else if( slopeParams.m_ProceduralGenerationType == EProceduralGenerationType.Bicolore )
 			{
-				HSBColor col2 = new HSBColor(params1.m_SecondaryColor);
-				col2.s = Background.Instance().m_BicolorProceduralParams.m_TreeFront_S;
-				col2.b = Background.Instance().m_BicolorProceduralParams.m_TreeFront_B;
-				col2.a = Background.Instance().m_BicolorProceduralParams.m_TreeFront_A;
+				HSBColor col = new HSBColor(slopeParams.m_SecondaryColor);
+				col.s = Background.Instance().m_BicolorProceduralParams.m_TreeFront_S;
+				col.b = Background.Instance().m_BicolorProceduralParams.m_TreeFront_B;
+				col.a = Background.Instance().m_BicolorProceduralParams.m_TreeFront_A;
 				ParticleSystem.MainModule main0 = ps[0].main;
-				main0.startColor = (ParticleSystem.MinMaxGradient)col2.ToColor();
+				main0.startColor = col.ToColor();
 
-				col2.s = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_S;
-				col2.b = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_B;
-				col2.a = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_A;
+				col.s = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_S;
+				col.b = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_B;
+				col.a = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_A;
 				ParticleSystem.MainModule main1 = ps[1].main;
-				main1.startColor = (ParticleSystem.MinMaxGradient)col2.ToColor();
+				main1.startColor = col.ToColor();
 			}
-			else if( params1.m_ProceduralGenerationType == EProceduralGenerationType.WhiteAndColor )
+			else if( slopeParams.m_ProceduralGenerationType == EProceduralGenerationType.WhiteAndColor )
 			{
-				HSBColor col3 = new HSBColor(params1.m_PrimaryColor);
-				col3.s = Background.Instance().m_WhiteAndColorProceduralParams.m_TreeFront_S;
-				col3.b = Background.Instance().m_WhiteAndColorProceduralParams.m_TreeFront_B;
-				col3.a = Background.Instance().m_WhiteAndColorProceduralParams.m_TreeFront_A;
+				HSBColor col = new HSBColor(slopeParams.m_PrimaryColor);
+				col.s = Background.Instance().m_WhiteAndColorProceduralParams.m_TreeFront_S;
+				col.b = Background.Instance().m_WhiteAndColorProceduralParams.m_TreeFront_B;
+				col.a = Background.Instance().m_WhiteAndColorProceduralParams.m_TreeFront_A;
 				ParticleSystem.MainModule main0 = ps[0].main;
-				main0.startColor = (ParticleSystem.MinMaxGradient)col3.ToColor();
+				main0.startColor = col.ToColor();
 
-				col3.s = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_S;
-				col3.b = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_B;
-				col3.a = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_A;
+				col.s = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_S;
+				col.b = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_B;
+				col.a = Background.Instance().m_MonochromeProceduralParams.m_TreeFront2_A;
 				ParticleSystem.MainModule main1 = ps[1].main;
-				main1.startColor = (ParticleSystem.MinMaxGradient)col3.ToColor();
+				main1.startColor = col.ToColor();
 			}
 		}
 		else
@@ -96,7 +96,7 @@ public class SpawnerFactory_UnicolorTree : ISpawnerFactory
 			if( ps2 != null )
 			{
 				ParticleSystem.MainModule main2 = ps2.main;
-				main2.startColor = (ParticleSystem.MinMaxGradient)color;
+				main2.startColor = color;
 			}
 		}
 		
