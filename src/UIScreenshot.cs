@@ -21,16 +21,16 @@ public class UIScreenshot : MonoBehaviour
 
     void UpdateScreenshot()
     {
-        StartCoroutine(Test());
+        StartCoroutine(LoadScreenshot());
     }
 
-    IEnumerator Test()
+    IEnumerator LoadScreenshot()
     {
         WWW www;
 
-        string sScreenshotUrl = Path.Combine(Application.persistentDataPath, "GameScreenshot.png");
-		Debug.Log(sScreenshotUrl);
-        www = new WWW(@"file://" + sScreenshotUrl);
+        string screenshotPath = Path.Combine(Application.persistentDataPath, "GameScreenshot.png");
+		Debug.Log(screenshotPath);
+        www = new WWW(@"file://" + screenshotPath);
 
          yield return www;
 
