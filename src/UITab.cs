@@ -75,8 +75,7 @@ public class UITab : MonoBehaviour
 
             if (child.gameObject.name.StartsWith("TabButton_"))
             {
-                var parent = child;
-                var button = parent.GetComponentInChildren<Button>();
+                var button = child.GetComponentInChildren<Button>();
 
                 if (button == null)
                     continue;
@@ -86,7 +85,7 @@ public class UITab : MonoBehaviour
                 var panel = transform.FindChild("TabPanel_" + name);
                 if (panel)
                 {
-                    UITabItem item = new UITabItem(this, parent.gameObject, button, panel.gameObject);
+                    UITabItem item = new UITabItem(this, child.gameObject, button, panel.gameObject);
                     m_Items.Add(item);
                     item.Hide();
 
@@ -101,8 +100,7 @@ public class UITab : MonoBehaviour
 
     UITabItem FindTabItem(string name)
     {
-        var item = m_Items.Find(x => x.Name() == name);
-        return item;
+        return m_Items.Find(x => x.Name() == name);
     }
 
     public void SetTab(string name)
