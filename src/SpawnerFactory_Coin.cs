@@ -12,7 +12,7 @@ public class SpawnerFactory_Coin : ISpawnerFactory
             spawnArg.slope.generateKeypoints();
         }
 
-        float iPace = 3.0f;
+        float pace = 3.0f;
 
         Vector3 position = Vector3.zero;
         position.z = transform.position.z + m_OffsetZ;
@@ -21,7 +21,7 @@ public class SpawnerFactory_Coin : ISpawnerFactory
         // do the first part
         for (int i = 0; i < 3; i++)
         {
-            position.x = keypointB.x - i * iPace;
+            position.x = keypointB.x - i * pace;
             position.y = Slope.GetSlopeHeight(keypointA, keypointB, position.x);
 
             Spawner spawner = GetPoolObject() as Spawner;
@@ -34,7 +34,7 @@ public class SpawnerFactory_Coin : ISpawnerFactory
         keypointB = spawnArg.slope.Keypoints[spawnArg.indexKeypoint + 2].position;
         for (int i = 1; i < 3; i++)
         {
-            position.x = keypointA.x + i * iPace;
+            position.x = keypointA.x + i * pace;
             position.y = Slope.GetSlopeHeight(keypointA, keypointB, position.x);
 
             Spawner spawner = GetPoolObject() as Spawner;

@@ -17,26 +17,26 @@ public class TutoPage : MonoBehaviour {
 		enabled = false;
 		m_GUITutoTexture.enabled = false;
 
-		Color tempo = m_GUITutoTexture.color;
-		m_OriginalAlpha = tempo.a;
-		tempo.a = 0.0f;
-		m_GUITutoTexture.color = tempo;
+		Color color = m_GUITutoTexture.color;
+		m_OriginalAlpha = color.a;
+		color.a = 0.0f;
+		m_GUITutoTexture.color = color;
 	}
 
 
 	void Update()
 	{
-	    Color tempo = m_GUITutoTexture.color;
+	    Color color = m_GUITutoTexture.color;
 	    
 	    // Interpolate the alpha value between the start and dest values based on time elapsed
 	    float elapsed = (Time.time - m_StartTime) / m_Duration;
-	    tempo.a = Mathf.SmoothStep(m_StartAlpha, m_DestAlpha, elapsed);
+	    color.a = Mathf.SmoothStep(m_StartAlpha, m_DestAlpha, elapsed);
 
 	    if (elapsed >= 1.0f) {
-	        tempo.a = m_DestAlpha;
+	        color.a = m_DestAlpha;
 			if(m_TutoTexture != null)
 			{
-				if(tempo.a <= 0.1f)
+				if(color.a <= 0.1f)
 				{
 					StartFadeIn(m_TutoTexture);
 					m_TutoTexture = null;
@@ -48,12 +48,12 @@ public class TutoPage : MonoBehaviour {
 			}
 			else 
 			{
-				if(tempo.a <= 0.1f)
+				if(color.a <= 0.1f)
 					Destroy(this.transform.parent.gameObject);
 				enabled = false;
 			}
 	    }
-	    m_GUITutoTexture.color = tempo;
+	    m_GUITutoTexture.color = color;
 	}
 
 	public void StartFadeIn(Texture texture) {
@@ -61,9 +61,9 @@ public class TutoPage : MonoBehaviour {
 	    m_StartAlpha = 0.0f;
 	    m_DestAlpha = m_OriginalAlpha;
 		
-		Color tempo = m_GUITutoTexture.color;
-		tempo.a = 0.0f;
-		m_GUITutoTexture.color = tempo;
+		Color color = m_GUITutoTexture.color;
+		color.a = 0.0f;
+		m_GUITutoTexture.color = color;
 
 		m_GUITutoTexture.texture = texture;
 		m_GUITutoTexture.enabled = true;

@@ -19,8 +19,8 @@ public class UIAchievement : MonoBehaviour
 
 	void Update()
 	{
-		TextGenerationSettings set = m_Text.GetGenerationSettings(m_Text.rectTransform.rect.size);
-		float width = new TextGenerator().GetPreferredWidth(m_Text.text, set);
+		TextGenerationSettings settings = m_Text.GetGenerationSettings(m_Text.rectTransform.rect.size);
+		float width = new TextGenerator().GetPreferredWidth(m_Text.text, settings);
 
 		Debug.Log(width);
 

@@ -196,8 +196,8 @@ public class UIGame : UITransitionManager
         int nbLevels = ShuttlePlayerController.Instance().Pawn.NbLevels;
         int lastScore = ScoreManager.Singleton.LastScore();
         ScoreManager.Singleton.AddScoreToPlayerBestScore(lastScore);
-        int attemptPlayerBestScore = ScoreManager.Singleton.GetPlayerBestScore();
-        string textPlayerBestScore = (lastScore >= attemptPlayerBestScore ? LocalizationManager.GetTermTranslation("Run/NewBestScore") : LocalizationManager.GetTermTranslation("Run/BestScore") + ": " + attemptPlayerBestScore);
+        int playerBestScore = ScoreManager.Singleton.GetPlayerBestScore();
+        string textPlayerBestScore = (lastScore >= playerBestScore ? LocalizationManager.GetTermTranslation("Run/NewBestScore") : LocalizationManager.GetTermTranslation("Run/BestScore") + ": " + playerBestScore);
         string textGameOverScore = LocalizationManager.GetTermTranslation("Run/Territory") + " " + nbLevels + "\n" +
             "<size=60%><sprite name=\"UI_Star\"> " + lastScore + " " + LocalizationManager.GetTermTranslation("Run/Points") + "\n" + textPlayerBestScore;
         m_TextGameOverScore.SetText(textGameOverScore);
