@@ -40,7 +40,7 @@ public class HillChunk : MonoBehaviour
     int m_IndexCreatingRenderer;
     int m_IndexVertices;
     int m_IndexUVs;
-    int m_IndexUVsNoise;
+    int m_IndexColors;
 
     int m_IndexTopLayerVertices;
     int m_IndexTopLayerUVs;
@@ -72,10 +72,10 @@ public class HillChunk : MonoBehaviour
     }
     public void SetDistanceChunk(float dist)
     {
-        int NewDist = Mathf.RoundToInt(dist / SlopeOwner.NbSlicePerMeter);
-        if (NewDist != m_NbSegmentsRenderer)
+        int nbSegments = Mathf.RoundToInt(dist / SlopeOwner.NbSlicePerMeter);
+        if (nbSegments != m_NbSegmentsRenderer)
         {
-            m_NbSegmentsRenderer = NewDist;
+            m_NbSegmentsRenderer = nbSegments;
             GenerateArrays();
         }
     }
@@ -213,7 +213,7 @@ public class HillChunk : MonoBehaviour
     {
         for (int i = 0; i < nbKeypointsToAdd; i++)
         {
-            m_Keypoints.Add(new SlopeKeypoint(Vector2.zero, 0.0f, (SlopeParams)null));
+            m_Keypoints.Add(new SlopeKeypoint(Vector2.zero, 0.0f, null));
         }
     }
 
@@ -248,7 +248,7 @@ public class HillChunk : MonoBehaviour
         m_IndexCreatingRenderer = 0;
         m_IndexVertices = 0;
         m_IndexUVs = 0;
-        m_IndexUVsNoise = 0;
+        m_IndexColors = 0;
         m_IndexTopLayerVertices = 0;
         m_IndexTopLayerUVs = 0;
         m_IndexTopLayerUVsNoise = 0;
@@ -384,10 +384,8 @@ public class HillChunk : MonoBehaviour
         m_RendererShadeAbove.enabled = true;
 
     }
-    void helperRenderAddSlice(Vector3 pt0)
+    void helperRenderAddSlice(Vector3 pt)
     {
-        Vector3 pt = pt0;
-
         float xuv = pt.x + m_LastUVsX;
         float wuv = xuv * s_InverseTextureSize;
 
@@ -429,12 +427,12 @@ public class HillChunk : MonoBehaviour
         m_Vertices[m_IndexVertices].x = pt.x;
         m_Vertices[m_IndexVertices++].y = bot;
 
-        m_Colors[m_IndexUVsNoise].r = 1.0f;
-        m_Colors[m_IndexUVsNoise].g = 1.0f;
-        m_Colors[m_IndexUVsNoise++].b = 1.0f;
-        m_Colors[m_IndexUVsNoise].r = 0.25f;
-        m_Colors[m_IndexUVsNoise].g = 0.25f;
-        m_Colors[m_IndexUVsNoise++].b = 0.25f;
+        m_Colors[m_IndexColors].r = 1.0f;
+        m_Colors[m_IndexColors].g = 1.0f;
+        m_Colors[m_IndexColors++].b = 1.0f;
+        m_Colors[m_IndexColors].r = 0.25f;
+        m_Colors[m_IndexColors].g = 0.25f;
+        m_Colors[m_IndexColors++].b = 0.25f;
 
 
         m_UVs[m_IndexUVs].y = 1.0f; m_UVs[m_IndexUVs++].x = wuv;
