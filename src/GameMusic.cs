@@ -32,7 +32,7 @@ public class GameMusic : MonoBehaviour
     float m_FadeOffDuration = 1f;
     float m_FadeDuration = 1f;
 
-    // Coroutine internal values
+    // Fade values
     float m_StartTime = 0f;
     float m_InitialVolume = 0;
 
@@ -142,7 +142,7 @@ public class GameMusic : MonoBehaviour
     {
         if (bPlayAudioEffect == true)
         {
-            GameObject audioEffectGO = (GameObject)GameObject.Instantiate(m_AudioEffectPrefab);
+            GameObject audioEffectGO = GameObject.Instantiate(m_AudioEffectPrefab);
             AudioEffect audio = audioEffectGO.GetComponent<AudioEffect>();
             audio.PlayEffect(clip);
         }
