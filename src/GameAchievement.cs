@@ -48,7 +48,7 @@ public class GameAchievement
 		m_NbStepsLeft = m_NbSteps;
 	}
 
-	public int NbSteps { get { return m_NbStepsLeft; } }
+	public int NbStepsLeft { get { return m_NbStepsLeft; } }
 
 	public bool IsIncremental()
 	{

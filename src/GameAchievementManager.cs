@@ -10,7 +10,7 @@ public class GameAchievementManager : MonoBehaviour
 {
 	private static GameAchievementManager m_Instance;
 	private Dictionary<EGameAchievement, GameAchievement> m_AchievementList = new Dictionary<EGameAchievement, GameAchievement>();
-    public Sprite[] m_AchievementSprites = new Sprite[31];
+    public Sprite[] m_AchievementSprites = new Sprite[(int)EGameAchievement.COUNT];
 
     private static int s_Version = 26;
 
@@ -71,13 +71,12 @@ public class GameAchievementManager : MonoBehaviour
 
         ActiveAchievements.Clear();
 
-        for (int i = (int)newObjective; i < (int)newObjective + 3 && i < 30; i++)
+        for (int i = (int)newObjective; i < (int)newObjective + 3 && i < (int)EGameAchievement.LevelUp; i++)
         {
             EGameAchievement enumAchievement = (EGameAchievement)i;
             ActiveAchievements.Add(new ActiveAchievementData(enumAchievement, false));
 
-            GameAchievement achievement = m_AchievementList[enumAchievement];
-            achievement.Reveal();
+            m_AchievementList[enumAchievement].Reveal();
         }
 
         return true;
@@ -151,11 +150,11 @@ public class GameAchievementManager : MonoBehaviour
             {
                 foreach (ActiveAchievementData achievement in ActiveAchievements)
                 {
-                    GameAchievement GameAchievement = m_AchievementList[achievement.Achievement];
-                    GameAchievement.Reveal();
+                    GameAchievement gameAchievement = m_AchievementList[achievement.Achievement];
+                    gameAchievement.Reveal();
 
                     if (achievement.bUnlocked)
-                        GameAchievement.Unlock(true, false);
+                        gameAchievement.Unlock(true, false);
                 }
             }
         }
@@ -170,8 +169,7 @@ public class GameAchievementManager : MonoBehaviour
 
             foreach (ActiveAchievementData achievement in ActiveAchievements)
             {
-                GameAchievement GameAchievement = m_AchievementList[achievement.Achievement];
-                GameAchievement.Reveal();
+                m_AchievementList[achievement.Achievement].Reveal();
             }
         }
 
@@ -180,14 +178,14 @@ public class GameAchievementManager : MonoBehaviour
 
 	public void StartNewGameplay()
 	{
-		foreach (KeyValuePair<EGameAchievement, GameAchievement> GameAchievement in m_AchievementList)
-			GameAchievement.Value.ResetNbStepsLeft();
+		foreach (KeyValuePair<EGameAchievement, GameAchievement> pair in m_AchievementList)
+			pair.Value.ResetNbStepsLeft();
 	}
 
 	public void UpdateOnline()
 	{
-        foreach (KeyValuePair<EGameAchievement, GameAchievement> GameAchievement in m_AchievementList)
-            GameAchievement.Value.UpdateOnline();
+        foreach (KeyValuePair<EGameAchievement, GameAchievement> pair in m_AchievementList)
+            pair.Value.UpdateOnline();
     }
 
 	public void Unlock(EGameAchievement eAchievement)
