@@ -85,7 +85,7 @@ public class GameCamera : MonoBehaviour
     {
         s_Instance = this;
         // Survives scene loads, so Singleton stays valid across them.
-        DontDestroyOnLoad(gameObject.transform.gameObject);
+        DontDestroyOnLoad(gameObject);
 
         Input.simulateMouseWithTouches = true;
 

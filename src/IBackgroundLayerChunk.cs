@@ -38,11 +38,11 @@ public class IBackgroundLayerChunk : IBackgroundLayer
 
     public GameObject m_BackgroundChunkPrefab;
 
-    List<IBackgroundChunk> m_BackgroundChunks = new List<IBackgroundChunk>();
     /// <summary>
     /// Active chunks stay ordered left to right, because each one is appended at the previous one's
     /// max X.
     /// </summary>
+    List<IBackgroundChunk> m_BackgroundChunks = new List<IBackgroundChunk>();
     List<IBackgroundChunk> m_PoolBackgroundChunks = new List<IBackgroundChunk>();
 
     IBackgroundChunk GetBackgroundChunkFromPool()
