@@ -29,7 +29,7 @@ public class BackgroundChunk_Texture : IBackgroundChunk
 			m_Indices = new int[nbTriangles * 3];
 			
 			int currentIndex = 0;
-			int currentColor = 0;
+			int currentTriangleIndex = 0;
 			int currentUV = 0;
 			for (int i = 0; i < m_NbRepeat; i++)
 			{
@@ -47,12 +47,12 @@ public class BackgroundChunk_Texture : IBackgroundChunk
 				m_UVs[currentUV++] = new Vector2(1, 1);
 				m_UVs[currentUV++] = new Vector2(1, 0);
 				
-				m_Indices[currentColor++] = currentIndex + 0;
-				m_Indices[currentColor++] = currentIndex + 2;
-				m_Indices[currentColor++] = currentIndex + 1;
-				m_Indices[currentColor++] = currentIndex + 1;
-				m_Indices[currentColor++] = currentIndex + 2;
-				m_Indices[currentColor++] = currentIndex + 3;
+				m_Indices[currentTriangleIndex++] = currentIndex + 0;
+				m_Indices[currentTriangleIndex++] = currentIndex + 2;
+				m_Indices[currentTriangleIndex++] = currentIndex + 1;
+				m_Indices[currentTriangleIndex++] = currentIndex + 1;
+				m_Indices[currentTriangleIndex++] = currentIndex + 2;
+				m_Indices[currentTriangleIndex++] = currentIndex + 3;
 
 				currentIndex += 4;
 			}
@@ -111,20 +111,20 @@ public class BackgroundChunk_Texture : IBackgroundChunk
 
 		for (int i = 0; i < m_NbRepeat; i++)
 		{
-			float yMin = i * layerSize.x; //bottom left corner
-			float yMax = yMin + layerSize.x; //top right
+			float xMin = i * layerSize.x; //bottom left corner
+			float xMax = xMin + layerSize.x; //top right
 			
 			//Vertices
-			m_Vertices[indexVertices].x = yMin;
+			m_Vertices[indexVertices].x = xMin;
 			m_Vertices[indexVertices++].y = layerSize.y;
 			
-			m_Vertices[indexVertices].x = yMin;
+			m_Vertices[indexVertices].x = xMin;
 			m_Vertices[indexVertices++].y = 0;
 			
-			m_Vertices[indexVertices].x = yMax;
+			m_Vertices[indexVertices].x = xMax;
 			m_Vertices[indexVertices++].y = layerSize.y;
 			
-			m_Vertices[indexVertices].x = yMax;
+			m_Vertices[indexVertices].x = xMax;
 			m_Vertices[indexVertices++].y = 0;
 			
 			//Color, top then bottom, for each side of the quad
