@@ -19,7 +19,7 @@ public class GUITextDpiAdjust : MonoBehaviour
 
         // Scale against 160 dpi, times the camera's resolution coefficient. At 320 dpi with
         // coefficient 1 this gives 2, so a 20 pt font becomes 40.
-        s_TextDpiAdjustCoef = ((float)deviceDpi / 160f) * GameCamera.Singleton.CoefScreenResolution;
+        s_TextDpiAdjustCoef = (deviceDpi / 160f) * GameCamera.Singleton.CoefScreenResolution;
 
         GUIText[] guiTexts = transform.GetComponentsInChildren<GUIText>();
         foreach (GUIText element in guiTexts)

@@ -55,8 +55,7 @@ namespace GalvaNix.EnchantedForest
                             pitch = Mathf.Clamp(pitch, 0.1f, 10f);
                             // Pan randomization
                             var pan = SamplerUtils.Randomize(0.0f, Mathf.Clamp01(patch.PanRandomization));
-                            var AudioClip = clip.clip;
-                            channels.NoteOn(note, AudioClip, clip.volume, amp, pitch, pan, patch.Attack, patch.Release, clip.loop, clip.startAtRandomPosition);
+                            channels.NoteOn(note, clip.clip, clip.volume, amp, pitch, pan, patch.Attack, patch.Release, clip.loop, clip.startAtRandomPosition);
                             // Only one clip sounds per note. If no zone matches, the note is
                             // dropped without a message.
                             return;
