@@ -80,7 +80,7 @@ public class Background : MonoBehaviour
 			NextSlopeParam = Slope.InstanceMainSlope().SlopeParams;
 
 		if (!bImmediate)
-			StartCoroutine(ChangeBackroundInternal());
+			StartCoroutine(ChangeBackgroundInternal());
 		else
 		{
 			SetNewBackground();
@@ -88,7 +88,7 @@ public class Background : MonoBehaviour
 		}
 	}
 	
-	System.Collections.IEnumerator ChangeBackroundInternal() 
+	System.Collections.IEnumerator ChangeBackgroundInternal() 
 	{
 		StartCoroutine(HideBackground(false));
 		
