@@ -4,8 +4,8 @@ using I2.Loc;
 
 public class UIBtnClickPopOutAnim : MonoBehaviour
 {
-	const float m_Amount = .25f;
-	const float m_Duration = .75f;
+	const float kPunchAmount = .25f;
+	const float kPunchDuration = .75f;
 
 	// Use this for initialization
 	void Awake ()
@@ -20,6 +20,6 @@ public class UIBtnClickPopOutAnim : MonoBehaviour
 	public void OnClick()
 	{
 		SoundFxManager.Singleton.PlayButtonFx();
-		iTween.PunchScale(gameObject, iTween.Hash("amount", new Vector3(m_Amount, m_Amount, m_Amount), "time", m_Duration, "ignoretimescale", true));
+		iTween.PunchScale(gameObject, iTween.Hash("amount", new Vector3(kPunchAmount, kPunchAmount, kPunchAmount), "time", kPunchDuration, "ignoretimescale", true));
 	}
 }
