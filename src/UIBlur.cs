@@ -12,7 +12,7 @@ public class UIBlur : MonoBehaviour
 
 		if (m_BlurBehindEffect)
 		{
-			m_BlurBehindEffect.enabled = (s_NbBlurObjectsEnabled == 0) ? false : true;
+			m_BlurBehindEffect.enabled = s_NbBlurObjectsEnabled != 0;
 		}
 	}
 
